@@ -1,0 +1,31 @@
+using System;
+using System.Web.Mvc;
+using System.Web.Routing;
+using System.Web.SessionState;
+using SyraZo.Common;
+
+namespace SyraZo.Center.Web
+{
+    /// <summary>
+    /// Every controller this factory creates is passed through Global.GetDynamicProxy, and the
+    /// result of that call is what MVC receives.
+    /// </summary>
+    public class UnityControllerFactory : DefaultControllerFactory
+    {
+        protected override IController GetControllerInstance(RequestContext requestContext, Type controllerType)
+        {
+            IController controller = null;
+            // No controller matched the route, so return null before the base factory or the proxy
+            // sees a null type.
+            if(controllerType == null)
+            {
+                return null;
+            }
+            controller = base.GetControllerInstance(requestContext, controllerType);
+
+            controller = Global.GetDynamicProxy(controller);
+
+            return controller;
+        }
+    }
+}

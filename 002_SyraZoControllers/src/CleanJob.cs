@@ -1,0 +1,9 @@
+namespace SyraZo.Controllers
+{
+    class CleanJob
+    {
+        public CleanJob()
+        {
+        }
+    }
+}

@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using System.Web;
+using System.Web.Mvc;
+using SyraZo.Common;
+using SyraZo.Entities;
+
+namespace SyraZo.Controllers
+{
+    public class UserController : Controller
+    {
+        public ActionResult Main(User user)
+        {
+            List<Menu> menus = Global.GetInstance<SyraZo.IServices.IUserService>().GetMenus(2);
+            ViewData.Add("Menus", menus);
+            return View();
+        }
+
+    }
+}

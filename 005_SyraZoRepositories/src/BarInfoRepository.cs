@@ -1,0 +1,12 @@
+using SyraZo.Entities;
+using SyraZo.IRepositories;
+
+namespace SyraZo.Repositories
+{
+    /// <summary>
+    /// Repository for BarInfo; it adds nothing to the shared save, delete, find and paging members.
+    /// </summary>
+    public class BarInfoRepository: CommonRepository<BarInfo>, IBarInfoRepository
+    {
+    }
+}
