@@ -54,7 +54,7 @@ namespace SyraZo.Center.Web
             string dtcCach = ConfigurationManager.AppSettings["trigDtcCache"];
 
             // 定义一个Scheduler
-            IScheduler scheduler = new StdSchedulerFactory().GetScheduler();
+            IScheduler scheduler = new StdSchedulerFactory().GetScheduler().Result;
             //定义任务类
 
             //清洗数据任务

@@ -56,7 +56,7 @@ namespace SyraZo.Controllers
                     "0");
                 string hash = FormsAuthentication.Encrypt(ticket);
                 var cookie = new HttpCookie(FormsAuthentication.FormsCookieName, hash);
-                HttpContext.Current.Response.Cookies.Add(cookie);
+                System.Web.HttpContext.Current.Response.Cookies.Add(cookie);
                 return Redirect("/Home/Index");
             }
             else

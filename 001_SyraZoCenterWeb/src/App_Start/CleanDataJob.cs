@@ -18,7 +18,7 @@ namespace SyraZo.Center.Web.App_Start
         /// Builds one purge entry per table that has a cut-off date, then sends all of them to
         /// CleanData in a single call.
         /// </summary>
-        public void Execute(IJobExecutionContext context)
+        public async System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             LogHelper.Default.WriteInfo("开始执行定时任务CleanDataJob");
             CleanTime clean = computerService.getClean();

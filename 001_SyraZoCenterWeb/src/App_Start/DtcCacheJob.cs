@@ -13,7 +13,7 @@ namespace SyraZo.Center.Web.App_Start
 
         private IComputerService computerService = Global.GetInstance<IComputerService>();
 
-        public void Execute(IJobExecutionContext context)
+        public async System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             LogHelper.Default.WriteInfo("开始缓存会员数据");
             List<ViewAccount> listview = new List<ViewAccount>();

@@ -8,7 +8,7 @@ namespace SyraZo.Center.Web.App_Start
     {
         private IComputerService computerService = Global.GetInstance<IComputerService>();
 
-        public void Execute(IJobExecutionContext context)
+        public async System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             LogHelper.Default.WriteInfo("开始执行定时任务OldMemberUploadJob");
             // The historical import runs only while CountMemberUpload is zero, so later triggers

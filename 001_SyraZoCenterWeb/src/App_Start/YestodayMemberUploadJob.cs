@@ -9,7 +9,7 @@ namespace SyraZo.Center.Web.App_Start
 
         private IComputerService computerService = Global.GetInstance<IComputerService>();
 
-        public void Execute(IJobExecutionContext context)
+        public async System.Threading.Tasks.Task Execute(IJobExecutionContext context)
         {
             LogHelper.Default.WriteInfo("开始执行定时任务YestodayMemberUploadJob");
             // Does nothing until the historical upload exists, so it never runs ahead of
