@@ -33,6 +33,16 @@ namespace SyraZo.Tests
         /// <summary>Runs SQL on the test database; values bind to @p0, @p1, ...</summary>
         public static void Execute(string sql, params object[] values)
         {
+            Run(sql, values, command => command.ExecuteNonQuery());
+        }
+
+        public static int Count(string sql, params object[] values)
+        {
+            return Run(sql, values, command => Convert.ToInt32(command.ExecuteScalar()));
+        }
+
+        private static T Run<T>(string sql, object[] values, Func<SqliteCommand, T> work)
+        {
             string path = Path.Combine((string)AppDomain.CurrentDomain.GetData("DataDirectory"), "syrazo.db");
             using (var connection = new SqliteConnection("Data Source=" + path))
             using (SqliteCommand command = connection.CreateCommand())
@@ -43,7 +53,7 @@ namespace SyraZo.Tests
                 {
                     command.Parameters.AddWithValue("@p" + i, values[i]);
                 }
-                command.ExecuteNonQuery();
+                return work(command);
             }
         }
 

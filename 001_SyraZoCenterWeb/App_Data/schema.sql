@@ -603,6 +603,31 @@ create table OnlineStatisticsHistory (
     Members int
 );
 
+-- Clean-up requests from the clean-up page, done by CleanDataJob (iState 0 pending, 1 done); 1900-01-01 leaves
+-- a table out.
+create table tCleanTime (
+    iID integer primary key autoincrement,
+    dtMoneyTime datetime,
+    dtAccountTime datetime,
+    dtLoginTime datetime,
+    dtHandTime datetime,
+    dtMemberTime datetime,
+    iState int,
+    dtCreateTime datetime,
+    dtCleanTime datetime
+);
+
+-- The queue of records for the uploader to send to the cloud server (bar_info by venue code, TMember by member
+-- guid); iDelFlag 1 marks a delete.
+create table tUploadYumWeb (
+    iID integer primary key autoincrement,
+    sDataType text collate nocase,
+    sGuid text collate nocase,
+    iDelFlag int,
+    sRemark text collate nocase,
+    dtCreateTime datetime
+);
+
 -- The menu tree Home/Index shows; top-level rows have parent 0.
 insert into tMenuList (iID, iParentID, sMenuName, sURL, iPriority, iStatus) values
     (1, 0, '门店管理', '/Bar/Index', 1, 1),

@@ -457,7 +457,7 @@ namespace SyraZo.Controllers
             {
                 lstPara.Add(new Parameter() { Name = "GroupCode", Operator = Common.ConditionType.IsEmpty,Value = code });
             }
-            if(group !="" && group !="未分组")
+            if(!String.IsNullOrEmpty(group) && group != "全部" && group !="未分组")
             {
                 lstPara.Add(new Parameter() { Name = "GroupCode", Operator = Common.ConditionType.Equal, Value = group });
 

@@ -31,8 +31,8 @@ namespace SqlServer.StandIn
             {
                 return string.Format(
                     "select '{0}' as name, (select count(*) from [{0}]) || '' as rows, " +
-                    "(ifnull(d.size, 0) + ifnull(i.size, 0)) / 1024 || ' KB' as reserved, ifnull(d.size, 0) / 1024 || ' KB' as data, " +
-                    "ifnull(i.size, 0) / 1024 || ' KB' as index_size, (ifnull(d.unused, 0) + ifnull(i.unused, 0)) / 1024 || ' KB' as unused " +
+                    "((ifnull(d.size, 0) + ifnull(i.size, 0)) / 1024) || ' KB' as reserved, (ifnull(d.size, 0) / 1024) || ' KB' as data, " +
+                    "(ifnull(i.size, 0) / 1024) || ' KB' as index_size, ((ifnull(d.unused, 0) + ifnull(i.unused, 0)) / 1024) || ' KB' as unused " +
                     "from (select sum(pgsize) as size, sum(unused) as unused from dbstat where name = '{0}') d, " +
                     "(select sum(pgsize) as size, sum(unused) as unused from dbstat where name in " +
                     "(select name from sqlite_master where type = 'index' and tbl_name = '{0}')) i", spaceUsed.Groups[1].Value);
