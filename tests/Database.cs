@@ -20,6 +20,11 @@ namespace SyraZo.Tests
 
         private static object Start()
         {
+            // The tests' folder, with the site's Web.config in it, stands as the ASP.NET application whose
+            // configuration System.Web reads.
+            AppDomain.CurrentDomain.SetData(".:!MonoAspNetHostedApp!:.", "yes");
+            AppDomain.CurrentDomain.SetData(".appVPath", "/");
+            AppDomain.CurrentDomain.SetData(".appPath", AppDomain.CurrentDomain.BaseDirectory);
             string dir = Path.Combine(Path.GetTempPath(), "syrazo-tests-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             AppDomain.CurrentDomain.SetData("DataDirectory", dir);

@@ -146,11 +146,11 @@ namespace SyraZo.Controllers
                                                         Name = "ID", Operator = ConditionType.Eq, Value = Utility.CurrentUser.ID
                                                     }
                                             }, null);
-            if (FormsAuthentication.HashPasswordForStoringInConfigFile(opassword, "MD5") != u.MD5Password)
+            if (!string.Equals(FormsAuthentication.HashPasswordForStoringInConfigFile(opassword, "MD5"), u.MD5Password, StringComparison.OrdinalIgnoreCase))
             {
                 return false;
             }
-            u.MD5Password = FormsAuthentication.HashPasswordForStoringInConfigFile(password, "MD5");
+            u.MD5Password = FormsAuthentication.HashPasswordForStoringInConfigFile(password, "MD5").ToLower();
             userService.UpdateEntity(u);
             return true;
         }
