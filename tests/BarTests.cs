@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using System.Runtime.Caching;
 using SyraZo.Common;
 using SyraZo.Controllers;
 using SyraZo.Entities;
@@ -46,7 +47,7 @@ namespace SyraZo.Tests
         [Fact]
         public void ALevelSchemeIsPagedWithItsDetailsAndDeletedWithThem()
         {
-            Database.Clear("tLevelScheme", "tLevelDetail");
+            Database.Clear("tLevelScheme", "tLevelDetail", "tAccountCenter");
             controller.SaveLevelScheme(new LevelScheme { Name = "普通" });
             controller.SaveLevelDetail(new ViewLevelDetail { Name = "金卡", Scheme = "普通", Score = 100, ToScore = 1.5 });
             controller.SaveLevelDetail(new ViewLevelDetail { Name = "银卡", Scheme = "普通", Score = 50, ToScore = 1 });
@@ -64,6 +65,56 @@ namespace SyraZo.Tests
             Assert.True(controller.DeleteLevelScheme(scheme.ID));
             Assert.Empty(((Pagination<LevelScheme>)controller.FindPaginationForLevel(1, 10).Data).Data);
             Assert.Empty(Global.GetInstance<ICommonService<LevelDetail>>().Find());
+        }
+    
+        [Fact]
+        public void GroupsAreSavedEditedPagedAndDeleted()
+        {
+            Database.Clear("tBarGroup");
+            controller.SaveGroup(new BarGroup { Code = "G1", Remark = "福州" });
+            controller.SaveGroup(new BarGroup { Code = "G2" });
+            var page = (Pagination<BarGroup>)controller.FindPaginationForGroup(1, 1).Data;
+            Assert.Equal(2, page.RecordCount);
+            BarGroup g2 = page.Data.Single();
+            Assert.Equal("G2", g2.Code);
+
+            g2.Remark = "厦门";
+            controller.SaveGroup(g2);
+            Assert.Equal("厦门", ((BarGroup)controller.GetBarGroup(g2.ID).Data).Remark);
+            controller.DeleteGroup(g2.ID);
+            Assert.Equal(new[] { "G1" }, ((Pagination<BarGroup>)controller.FindPaginationForGroup(1, 10).Data).Data.Select(g => g.Code));
+        }
+
+        [Fact]
+        public void TheTreesFindTheVenuesOfAnAreaOrAGroup()
+        {
+            Database.Clear("tBarInfo", "tDic_Areas", "tBarGroup");
+            Global.GetInstance<ICommonService<Area>>().InsertEntity(new Area { ID = "350000", Name = "福建省" });
+            Global.GetInstance<ICommonService<Area>>().InsertEntity(new Area { ID = "350100", Name = "福州市", Province = "350000" });
+            MemoryCache.Default.Remove("data.areas");
+            controller.SaveGroup(new BarGroup { Code = "G1" });
+            controller.SaveBar(new BarInfo { Code = "B1", GroupCode = "G1", ZoneCode = "350100", Password = "p" });
+            controller.SaveBar(new BarInfo { Code = "B2", ZoneCode = "350100", Password = "p" });
+
+            Assert.Contains("{ id: '350100', pId: '350000', name: '福州市' }", controller.GetAreaTree());
+            Assert.EndsWith("{ id: '0', pId: '', name: '未分组', type: 'group' }]", controller.GetGroupTree());
+            Assert.Equal(new[] { "B1", "B2" }, ((List<BarInfo>)controller.SearchBarsFromArea("350100", "350000", "area").Data).Select(b => b.Code));
+            Assert.Equal(new[] { "B1" }, ((List<BarInfo>)controller.SearchBarsFromGroup("G1", "", "group").Data).Select(b => b.Code));
+            int b2 = Global.GetInstance<IBarInfoService>().FindOne(new List<Parameter> { new Parameter { Name = "Code", Operator = ConditionType.Equal, Value = "B2" } }).ID;
+            Assert.Equal(new[] { "B2" }, ((List<BarInfo>)controller.SearchBarsFromArea(b2.ToString(), "", "bar").Data).Select(b => b.Code));
+        }
+
+        [Fact]
+        public void ALevelAMemberHoldsIsInUse()
+        {
+            Database.Clear("tLevelDetail", "tAccountCenter");
+            controller.SaveLevelDetail(new ViewLevelDetail { Name = "金卡", Scheme = "普通" });
+            controller.SaveLevelDetail(new ViewLevelDetail { Name = "银卡", Scheme = "普通" });
+            Assert.True(controller.IsLevelSchemeUse("普通"));
+            Global.GetInstance<ICommonService<AccountCenter>>().InsertEntity(new AccountCenter { SerialID = "s", _SerialID = "u", LevelName = "银卡" });
+            Assert.False(controller.IsLevelSchemeUse("普通"));
+            Assert.False(controller.IsLevelDetailUse("银卡"));
+            Assert.True(controller.IsLevelDetailUse("金卡"));
         }
     }
 }

@@ -202,6 +202,16 @@ var site = (function () {
         });
     }
 
+    // Fills a <datalist> with the choices.
+    function choices(datalist, values) {
+        datalist.innerHTML = '';
+        values.forEach(function (value) {
+            var option = document.createElement('option');
+            option.value = value;
+            datalist.appendChild(option);
+        });
+    }
+
     // A nested list of the flat {id, pId, name} nodes the tree actions give; a node with a url is a link,
     // the others call click(node).
     function tree(element, nodes, click) {
@@ -230,5 +240,5 @@ var site = (function () {
         })));
     }
 
-    return { text: text, show: show, get: get, post: post, fill: fill, grid: grid, values: values, edit: edit, form: form, remove: remove, tree: tree };
+    return { text: text, show: show, get: get, post: post, fill: fill, grid: grid, values: values, edit: edit, form: form, remove: remove, choices: choices, tree: tree };
 })();
