@@ -63,6 +63,7 @@ namespace SyraZo.Tests
             Members.AddAmounts(zhang, "B1", 0, 100, 20);
             Members.AddAmounts(zhang, "B2", 3, 0, 10);
 
+            Assert.Equal(30, Data<AccountCenter>(controller.GetAccountBySerial(zhang.SerialID)).SumDeposit);
             var account = Data<AccountCenter>(controller.GetAccountCenter(zhang.ID));
             Assert.Equal(new[] { "B1/100/0/20", "B2/0/3/10" }, account.Accountdetail.OrderBy(d => d.BarCode).Select(d => d.BarCode + "/" + d.Money + "/" + d.Present + "/" + d.Deposit));
             Assert.Equal(30, account.SumDeposit);
@@ -129,6 +130,7 @@ namespace SyraZo.Tests
             new OldMemberUploadJob().Execute(null).Wait();
             Members.Add(Li, "李四", "B1", "G1", DateTime.Today.AddDays(-1).AddHours(9));
             Members.Add("350102197001010000", "王五", "B2", "G2", DateTime.Today);
+            Database.Execute("update tAccountCenter set sUserName = 'cashier' where _sSerialID = 'U5678'");
             new OldMemberUploadJob().Execute(null).Wait();
             new YestodayMemberUploadJob().Execute(null).Wait();
             new YestodayMemberUploadJob().Execute(null).Wait();
@@ -142,6 +144,8 @@ namespace SyraZo.Tests
             var details = Data<Pagination<AccountCenterReport>>(controller.FindPaginationForNewMemberDetailList(new SearchCondition { Code = "B1", PageIndex = 1, PageSize = 10 }, null, null, null));
             Assert.Equal(2, details.RecordCount);
             Assert.All(details.Data, r => Assert.Equal("一号店", r.BarCode));
+            var byCashier = Data<Pagination<AccountCenterReport>>(controller.FindPaginationForNewMemberDetailList(new SearchCondition { PageIndex = 1, PageSize = 10 }, null, null, "cash"));
+            Assert.Equal("cashier", byCashier.Data.Single().UserName);
         }
     }
 }

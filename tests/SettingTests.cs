@@ -7,6 +7,7 @@ using SyraZo.Common;
 using SyraZo.Controllers;
 using SyraZo.Entities;
 using SyraZo.IServices;
+using SyraZo.Models;
 using Xunit;
 
 namespace SyraZo.Tests
@@ -39,11 +40,10 @@ namespace SyraZo.Tests
             new CleanDataJob().Execute(null).Wait();
             Assert.Equal(new[] { 2 }, cashBook.Find().Select(c => c.Cash));
             Assert.Equal(1, Database.Count("select count(*) from tAccountLog"));
-            TClearData_LOG log = Global.GetInstance<IClearData_LOGService>().FindOne(null);
-            Assert.Equal("sys", log.OperUser);
-            Assert.Contains("tCashBook", log.ClearDesc);
+            Assert.Equal("sys", Global.GetInstance<IClearData_LOGService>().FindOne(null).OperUser);
             Assert.Null(Global.GetInstance<IComputerService>().getClean());
             Assert.Equal("0", controller.CleanDB("[{TableName: 'tAccountLog', CreateTime: '2024-03-02'}]").Data);
+            Assert.Contains("tCashBook", ((Pagination<TClearData_LOG>)controller.FindPaginationForClearLog(1, 10).Data).Data.Single().ClearDesc);
         }
 
         [Fact]
@@ -55,6 +55,46 @@ namespace SyraZo.Tests
             var cached = (List<ViewAccount>)HttpRuntime.Cache["accountCachesyrazo"];
             Assert.Equal(zhang.ID, cached.Single().iAccountID);
             Assert.Equal("350102199001011234", cached[0].sSerialID);
+        }
+    
+        [Fact]
+        public void UsersAndRolesAreSavedPagedWithTheirMenusAndDeleted()
+        {
+            Database.Clear("tUser", "tRole");
+            var controller = new SettingController();
+            controller.SaveUser(new ViewUser { Name = "li", Password = "pw", Card = "", Role = "店长", Menu = "[1,11]" });
+            controller.SaveUser(new ViewUser { Name = "wang", Password = "pw", Menu = "[4]" });
+            var users = (Pagination<User>)controller.FindPaginationForUser(1, 10).Data;
+            Assert.Equal(new[] { "wang", "li" }, users.Data.Select(u => u.Name));
+            Assert.Equal(new[] { "门店管理", "门店信息" }, users.Data[1].Entities.OrderBy(m => m.ID).Select(m => m.Name));
+            Assert.Null(users.Data[1].SerialID);
+
+            int li = users.Data[1].ID;
+            controller.SaveUser(new ViewUser { ID = li, Name = "li", Card = "C1", Menu = "[5]" });
+            User edited = (User)controller.GetUserInfo(li).Data;
+            Assert.Equal(new object[] { "C1", "系统设置", users.Data[1].MD5Password }, new object[] { edited.SerialID, edited.Entities.Single().Name, edited.MD5Password });
+            controller.DeleteUser(li);
+            Assert.Equal(1, ((Pagination<User>)controller.FindPaginationForUser(1, 10).Data).RecordCount);
+
+            controller.SaveRole(new ViewRole { Name = "店长", GroupCode = "G1", Menu = "[3,31]" });
+            Role role = ((Pagination<Role>)controller.FindPaginationForRole(1, 10).Data).Data.Single();
+            Assert.Equal(new[] { "会员管理", "会员账目" }, role.Entities.OrderBy(m => m.ID).Select(m => m.Name));
+            controller.SaveRole(new ViewRole { ID = role.ID, Name = "店员", GroupCode = "G1", Menu = "[3]" });
+            Assert.Equal("店员", ((Role)controller.GetRoleInfo(role.ID).Data).Name);
+            controller.DeleteRole(role.ID);
+            Assert.Empty(((Pagination<Role>)controller.FindPaginationForRole(1, 10).Data).Data);
+        }
+
+        [Fact]
+        public void MenusAreListedForTheTreeAndForAUser()
+        {
+            Database.Clear("tUser");
+            Assert.StartsWith("[{ id: '1', pId: '0', name: '门店管理', url: '/Bar/Index' },", new SettingController().GetAllMenus());
+
+            Database.Execute("insert into tUser (iID, sUserName, sMenus) values (2, 'zhao', '[4,41]')");
+            var main = new UserController();
+            main.Main(null);
+            Assert.Equal(new[] { "/Log/Index", "/Log/Computer" }, ((List<Menu>)main.ViewData["Menus"]).OrderBy(m => m.ID).Select(m => m.URL));
         }
     }
 }

@@ -192,8 +192,11 @@ var site = (function () {
         };
     }
 
-    // Calls a Delete… action and runs done(result) after the answer.
+    // Calls a Delete… action once the user confirms, and runs done(result) after the answer.
     function remove(url, params, done) {
+        if (!confirm('确定删除？')) {
+            return;
+        }
         post(url, params, function (result) {
             show(result === true ? '已删除' : '删除失败：' + text(result));
             if (done) {

@@ -734,7 +734,7 @@ namespace SyraZo.Controllers
             {
                 lstPara.Add(new Parameter() { Name = "CreateDate", Operator = Common.ConditionType.LessEqual, Value = sc.EndTime });
             }
-            if (!String.IsNullOrEmpty(sc.Name))
+            if (!String.IsNullOrEmpty(UserName))
             {
 
                 lstPara.Add(new Parameter() { Name = "UserName", Operator = Common.ConditionType.Contains, Value = UserName });
