@@ -33,7 +33,7 @@ namespace SyraZo.Center.Web
             FilterConfig.RegisterGlobalFilters(GlobalFilters.Filters);
             RouteConfig.RegisterRoutes(RouteTable.Routes);
             //取log4net.config文件的配置
-            log4net.Config.XmlConfigurator.Configure(new FileInfo(Server.MapPath("log4net.config")));
+            log4net.Config.XmlConfigurator.Configure(new FileInfo(Server.MapPath("~/log4net.config")));
 
             ControllerBuilder.Current.SetControllerFactory(new UnityControllerFactory());
             //初始化ActiveRecord
