@@ -3,13 +3,13 @@ using System.Runtime.InteropServices;
 namespace SyraZo.Entities
 {
     /// <summary>
-    /// The member account the venue clients store encrypted in nAccount; strings are sized like the matching
-    /// tAccountCenter columns.
+    /// The member account the venue clients store encrypted in nAccount; strings hold the matching
+    /// tAccountCenter column and the terminating zero.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
     public struct TAccount
     {
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
         public string sSerialID;
         public TIdentityInfo nIdentityInfo;
         public int iCost;
@@ -25,23 +25,23 @@ namespace SyraZo.Entities
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
     public struct TIdentityInfo
     {
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
         public string sTrueName;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
         public string sIDType;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
         public string sIDNumber;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 8)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 9)]
         public string sSex;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 8)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 9)]
         public string sBirthday;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
         public string sNation;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
         public string sCountry;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
         public string sAddress;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
         public string sDepartment;
     }
 }

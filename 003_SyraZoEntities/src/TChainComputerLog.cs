@@ -3,19 +3,19 @@ using System.Runtime.InteropServices;
 namespace SyraZo.Entities
 {
     /// <summary>
-    /// One session as the venue clients store it encrypted in nLog; strings are sized like the matching
-    /// tComputerLog columns, numbers are four little-endian bytes.
+    /// One session as the venue clients store it encrypted in nLog; strings hold the matching
+    /// tComputerLog column and the terminating zero, numbers are four little-endian bytes.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
     public struct TChainComputerLog
     {
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 65)]
         public string sBarCode;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 16)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 17)]
         public string sComName;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
         public string sComIP;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
         public string sSerialID;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
         public byte[] iUseTime;
@@ -45,23 +45,23 @@ namespace SyraZo.Entities
         public byte[] iVirtualFee;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 4)]
         public byte[] iDiscount;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 64)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 65)]
         public string sTrueName;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
         public string sIDType;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
         public string sIDNumber;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 8)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 9)]
         public string sSex;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 8)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 9)]
         public string sBirthday;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
         public string sNation;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 32)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 33)]
         public string sCountry;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
         public string sAddress;
-        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
+        [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 129)]
         public string sDepartment;
     }
 }
