@@ -144,6 +144,7 @@ namespace SyraZo.Tests
             var details = Data<Pagination<AccountCenterReport>>(controller.FindPaginationForNewMemberDetailList(new SearchCondition { Code = "B1", PageIndex = 1, PageSize = 10 }, null, null, null));
             Assert.Equal(2, details.RecordCount);
             Assert.All(details.Data, r => Assert.Equal("一号店", r.BarCode));
+            Assert.Equal(new[] { "3501**********1234", "3501**********5678" }, details.Data.Select(r => r.SerialIDDes).OrderBy(s => s));
             var byCashier = Data<Pagination<AccountCenterReport>>(controller.FindPaginationForNewMemberDetailList(new SearchCondition { PageIndex = 1, PageSize = 10 }, null, null, "cash"));
             Assert.Equal("cashier", byCashier.Data.Single().UserName);
         }

@@ -1,5 +1,6 @@
 using Castle.ActiveRecord;
 using NHibernate;
+using SyraZo.Common;
 using SyraZo.Entities;
 using SyraZo.IRepositories;
 using System;
@@ -221,12 +222,20 @@ namespace SyraZo.Repositories
 
         #region 会员统计
 
-        /// <summary>Copies one tAccountReport row per card of tAccountCenter that the condition picks.</summary>
+        /// <summary>
+        /// Copies one tAccountReport row per card of tAccountCenter that the condition picks, and gives the new
+        /// rows the decrypted serial, masked, as sSerialIDDes.
+        /// </summary>
         private static int InsertReports(string condition, params object[] values)
         {
-            return Execute("insert into tAccountReport (tStartDate, sBarCode, sSerialID, sIDNumber, sTrueName, iCountType, sLevelName, tCreateDate, sUserName, iMoney, iPresent, iDeposit, tCreateTime, iAccountID, iSecond) " +
+            int rows = Execute("insert into tAccountReport (tStartDate, sBarCode, sSerialID, sIDNumber, sTrueName, iCountType, sLevelName, tCreateDate, sUserName, iMoney, iPresent, iDeposit, tCreateTime, iAccountID, iSecond) " +
                 "select tCreateDate, sBarCode, sSerialID, sIDNumber, sTrueName, iCountType, sLevelName, tCreateDate, sUserName, iMoney, iPresent, iDeposit, :p0, iAccountID, 0 from tAccountCenter c where " + condition,
                 new object[] { DateTime.Now }.Concat(values).ToArray());
+            foreach (string serial in Query("select distinct sSerialID from tAccountReport where sSerialIDDes is null and sSerialID is not null"))
+            {
+                Execute("update tAccountReport set sSerialIDDes = :p0 where sSerialID = :p1", StringData.StringSec(Aes.Decrypt(serial).Replace("\0", ""), 1), serial);
+            }
+            return rows;
         }
 
         public int CountMemberUpload()
