@@ -2,8 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using SyraZo.Common;
+using SyraZo.Controllers;
 using SyraZo.Entities;
 using SyraZo.IServices;
+using SyraZo.Models;
 using Xunit;
 
 namespace SyraZo.Tests
@@ -133,12 +135,14 @@ namespace SyraZo.Tests
             service.InsertEntity(new CashBook { BarCode = "B1", Cash = 2999, DateTime = March1.AddHours(9) });
             service.InsertEntity(new CashBook { BarCode = "B2", Cash = 500, DateTime = March1.AddHours(9) });
             service.InsertEntity(new CashBook { BarCode = "B3", Cash = 1200, DateTime = March2 });
-            var reports = Global.GetInstance<IReportService>();
+            var controller = new MemberController();
+            Func<string, string, IEnumerable<string>> charges = (group, code) =>
+                ((List<ChargeItem>)controller.FindPaginationForChargeMember(new SearchCondition { Group = group, Code = code, StartTime = March1, EndTime = March2 }).Data)
+                .Select(i => i.Date + "/" + i.Scope + "/" + i.Times + "/" + i.Cash).OrderBy(s => s);
 
-            Assert.Equal(new[] { "2024-03-01/0/1/500", "2024-03-01/2/2/5499", "2024-03-02/1/1/1200" },
-                reports.RechargeStatistics(null, null, March1, March2).Select(i => i.Date + "/" + i.Scope + "/" + i.Times + "/" + i.Cash).OrderBy(s => s));
-            Assert.Equal(new[] { "2024-03-01/2/2/5499" }, reports.RechargeStatistics("G2", "B1", March1, March2).Select(i => i.Date + "/" + i.Scope + "/" + i.Times + "/" + i.Cash));
-            Assert.Equal(new[] { "2024-03-02/1/1/1200" }, reports.RechargeStatistics("未分组", null, March1, March2).Select(i => i.Date + "/" + i.Scope + "/" + i.Times + "/" + i.Cash));
+            Assert.Equal(new[] { "2024-03-01/0/1/500", "2024-03-01/2/2/5499", "2024-03-02/1/1/1200" }, charges(null, null));
+            Assert.Equal(new[] { "2024-03-01/2/2/5499" }, charges("G2", "B1"));
+            Assert.Equal(new[] { "2024-03-02/1/1/1200" }, charges("未分组", null));
         }
     }
 }

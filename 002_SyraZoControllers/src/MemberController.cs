@@ -23,6 +23,7 @@ namespace SyraZo.Controllers
         ICommonService<BarInfo> barService = Global.GetInstance<ICommonService<BarInfo>>();
         ICommonService<AccountMoney> moneyService = Global.GetInstance<ICommonService<AccountMoney>>();
         ICashBookService cashbook = Global.GetInstance<ICashBookService>();
+        IReportService reportService = Global.GetInstance<IReportService>();
 
         //
         // GET: /Member/
@@ -783,6 +784,16 @@ namespace SyraZo.Controllers
             return View();
         }
 
+        /// <summary>
+        /// 充值记录统计 天头：每天按金额段的充值次数与金额
+        /// </summary>
+        /// <param name="sc"></param>
+        /// <returns></returns>
+        public JsonResult FindPaginationForChargeMember(SearchCondition sc)
+        {
+            List<ChargeItem> list = reportService.RechargeStatistics(sc.Group, sc.Code, sc.StartTime, sc.EndTime);
+            return Json(list, JsonRequestBehavior.AllowGet);
+        }
 
 
         [NoLogin]
