@@ -811,7 +811,7 @@ namespace SyraZo.Controllers
                 userModel.barCode = model.BarCode;
                 userModel.trueName = acc.nIdentityInfo.sTrueName;
                 userModel.levelName = model.LevelName;
-                userModel.createDate = model.CreateDate.ToString("yyyy-MM-dd hh:mm:ss");
+                userModel.createDate = model.CreateDate.ToString("yyyy-MM-dd HH:mm:ss");
                 userModel.idNumber = acc.sSerialID;
 
                 return Json(userModel, JsonRequestBehavior.DenyGet);
