@@ -47,8 +47,8 @@ namespace SyraZo.Entities
     }
 
     /// <summary>
-    /// The composite key repeats sBarCode and sSerialID, which are also mapped as properties; set
-    /// both copies to the same values.
+    /// The composite key repeats sBarCode and sSerialID, which are also mapped as read-only
+    /// properties; the key's values are the ones written.
     /// </summary>
     [ActiveRecord("tAccountDeposit")]
     public class AccountDeposit
@@ -57,9 +57,9 @@ namespace SyraZo.Entities
         public AccountDepositKeys ID { get; set; }
         [Property("iDeposit")]
         public int Deposit { get; set; }
-        [Property("sBarCode", Length = 64, NotNull = true)]
+        [Property("sBarCode", Length = 64, NotNull = true, Insert = false, Update = false)]
         public String BarCode { get; set; }
-        [Property("sSerialID", Length = 32, NotNull = true)]
+        [Property("sSerialID", Length = 32, NotNull = true, Insert = false, Update = false)]
         public string SerialID { get; set; }
         [Property("_sSerialID", Length = 32, NotNull = true)]
         public string _SerialID { get; set; }

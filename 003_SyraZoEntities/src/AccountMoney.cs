@@ -48,19 +48,19 @@ namespace SyraZo.Entities
     }
 
     /// <summary>
-    /// One row per BarCode and SerialID pair through the composite key; the duplicated columns must
-    /// stay equal to the key.
+    /// One row per BarCode and SerialID pair through the composite key; the duplicated columns are
+    /// read-only and written through the key.
     /// </summary>
     [ActiveRecord("tAccountMoney")]
     public class AccountMoney
     {
-        [Property("sBarCode", Length = 64, NotNull = true)]
+        [Property("sBarCode", Length = 64, NotNull = true, Insert = false, Update = false)]
         public String BarCode { get; set; }
         [CompositeKey()]
         public AccountMoneyKeys ID { get; set; }
         [Property("iMoney")]
         public int Money { get; set; }
-        [Property("sSerialID", Length = 32, NotNull = true)]
+        [Property("sSerialID", Length = 32, NotNull = true, Insert = false, Update = false)]
         public string SerialID { get; set; }
         [Property("_sSerialID", Length = 32, NotNull = true)]
         public string _SerialID { get; set; }

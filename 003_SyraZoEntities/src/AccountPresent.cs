@@ -48,19 +48,19 @@ namespace SyraZo.Entities
     }
 
     /// <summary>
-    /// The composite key holds the BarCode and SerialID pair, and the same values are mapped again
-    /// below as ordinary columns, so the two copies must be kept the same.
+    /// The composite key holds the BarCode and SerialID pair, and the same columns are mapped again
+    /// below as read-only properties, so the key's values are the ones written.
     /// </summary>
     [ActiveRecord("tAccountPresent")]
     public class AccountPresent
     {
-        [Property("sBarCode", Length = 64, NotNull = true)]
+        [Property("sBarCode", Length = 64, NotNull = true, Insert = false, Update = false)]
         public String BarCode { get; set; }
         [CompositeKey()]
         public AccountPresentKeys ID { get; set; }
         [Property("iPresent")]
         public int Present { get; set; }
-        [Property("sSerialID", Length = 32, NotNull = true)]
+        [Property("sSerialID", Length = 32, NotNull = true, Insert = false, Update = false)]
         public string SerialID { get; set; }
         [Property("_sSerialID", Length = 32, NotNull = true)]
         public string _SerialID { get; set; }

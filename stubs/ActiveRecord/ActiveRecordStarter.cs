@@ -1,7 +1,6 @@
 // Stand-in for Castle ActiveRecord's starter (Castle ActiveRecord is served by no registry): writes one
 // NHibernate hbm mapping per [ActiveRecord] class of the assembly and builds the session factory from it.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Security;
@@ -31,7 +30,6 @@ namespace Castle.ActiveRecord
             var xml = new StringBuilder();
             xml.AppendFormat("<hibernate-mapping xmlns=\"urn:nhibernate-mapping-2.2\" default-lazy=\"false\"><class name=\"{0}\" table=\"{1}\">",
                 Escape(type.AssemblyQualifiedName), Escape(table.Table));
-            var keyColumns = new HashSet<string>(StringComparer.OrdinalIgnoreCase);
             PropertyInfo[] properties = type.GetProperties();
             foreach (PropertyInfo p in properties)
             {
@@ -39,7 +37,6 @@ namespace Castle.ActiveRecord
                 if (pk != null)
                 {
                     string generator = pk.Generator == PrimaryKeyType.Assigned || (pk.Generator == PrimaryKeyType.Native && p.PropertyType == typeof(string)) ? "assigned" : "native";
-                    keyColumns.Add(pk.Column ?? p.Name);
                     xml.AppendFormat("<id name=\"{0}\" column=\"{1}\"{2}><generator class=\"{3}\"/></id>",
                         p.Name, Escape(pk.Column ?? p.Name), pk.Length > 0 ? " length=\"" + pk.Length + "\"" : "", generator);
                 }
@@ -51,8 +48,7 @@ namespace Castle.ActiveRecord
                         var kp = k.GetCustomAttribute<KeyPropertyAttribute>();
                         if (kp != null)
                         {
-                            keyColumns.Add(kp.Column ?? k.Name);
-                            xml.Append(Column("key-property", k, kp, true));
+                            xml.Append(Column("key-property", k, kp));
                         }
                     }
                     xml.Append("</composite-id>");
@@ -63,14 +59,13 @@ namespace Castle.ActiveRecord
                 var prop = p.GetCustomAttribute<PropertyAttribute>();
                 if (prop != null)
                 {
-                    // A column that is also part of the key is written through the key only.
-                    xml.Append(Column("property", p, prop, !keyColumns.Contains(prop.Column ?? p.Name)));
+                    xml.Append(Column("property", p, prop));
                 }
             }
             return xml.Append("</class></hibernate-mapping>").ToString();
         }
 
-        private static string Column(string element, PropertyInfo p, PropertyAttribute a, bool writable)
+        private static string Column(string element, PropertyInfo p, PropertyAttribute a)
         {
             var xml = new StringBuilder();
             xml.AppendFormat("<{0} name=\"{1}\" column=\"{2}\"", element, p.Name, Escape(a.Column ?? p.Name));
@@ -80,7 +75,7 @@ namespace Castle.ActiveRecord
             }
             if (element == "property")
             {
-                xml.AppendFormat(" not-null=\"{0}\" insert=\"{1}\" update=\"{2}\"", Bool(a.NotNull), Bool(a.Insert && writable), Bool(a.Update && writable));
+                xml.AppendFormat(" not-null=\"{0}\" insert=\"{1}\" update=\"{2}\"", Bool(a.NotNull), Bool(a.Insert), Bool(a.Update));
             }
             return xml.Append("/>").ToString();
         }
