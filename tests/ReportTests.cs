@@ -1,6 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
+using Castle.ActiveRecord;
+using NHibernate;
 using SyraZo.Common;
 using SyraZo.Controllers;
 using SyraZo.Entities;
@@ -62,6 +65,12 @@ namespace SyraZo.Tests
             Assert.Equal(30, charge.Cash);
             Assert.Equal(March2, charge.TDateTime);
             Assert.Null(service.AccountLogName("S2", March1, March2));
+
+            // A venue whose group is null is ungrouped, and its own code finds it.
+            Global.GetInstance<IBarInfoService>().InsertEntity(new BarInfo { Code = "B4", Name = "四号店" });
+            service.InsertEntity(new CashBook { BarCode = "B4", OperType = 0, Cash = 4, DateTime = March2, UserName = "u6" });
+            Assert.Equal(new[] { "/B3/三号店/0/7", "/B4/四号店/0/4" }, service.GetCashBookStatistics("未分组", null, March1, March2).Select(Describe).OrderBy(s => s, StringComparer.Ordinal));
+            Assert.Equal(new[] { "/B4/四号店/0/4" }, service.GetCashBookStatistics(null, "B4", March1, March2).Select(Describe));
         }
 
         [Fact]
@@ -78,6 +87,8 @@ namespace SyraZo.Tests
                 all.Select(i => string.Join("/", i.BarCode, i.BarName, i.CountNum, i.Money, i.Present, i.Deposit)).OrderBy(s => s));
             Assert.Equal(1, service.GetAccountCenterStatistics(null, "B1", March1, March1.AddHours(9.5), 0, 0).Single().CountNum);
             Assert.Equal(5, service.GetAccountCenterStatistics(null, "B1", default(DateTime), default(DateTime), 60, 100).Single().Money);
+            Assert.Equal(new[] { "B2" }, service.GetAccountCenterStatistics("G2", null, March1, March2, 0, 0).Select(i => i.BarCode));
+            Assert.Equal(new[] { "B3" }, service.GetAccountCenterStatistics("未分组", null, March1, March2, 0, 0).Select(i => i.BarCode));
 
             Database.Execute("insert into tAccountCenter (sBarCode, sSerialID, _sSerialID, sUserName, tCreateDate) values " +
                 "('B1', 'a', 'a', 'u1', '2024-03-01 08:00:00'), ('B1', 'b', 'b', 'u1', '2024-03-02 20:00:00'), ('B1', 'c', 'c', '', '2024-03-02 20:00:00'), ('B2', 'd', 'd', 'u2', '2024-03-09 08:00:00')");
@@ -93,6 +104,16 @@ namespace SyraZo.Tests
             var service = Global.GetInstance<ICashBookService>();
             Assert.Equal(new[] { "S" }, service.UnusualMember(March1, March2));
             Assert.Null(service.UnusualMember(March2, March2));
+        }
+
+        [Fact]
+        public void ComputerFeesOfAVenueWithNoGroupAreFoundByGroupAndCode()
+        {
+            Global.GetInstance<IBarInfoService>().InsertEntity(new BarInfo { Code = "B4", Name = "四号店" });
+            Database.Execute("insert into tComputerLog (sSerialID, sBarCode, dtStartTime, iFee, iDepositFee, iPresentFee) values ('S', 'B4', '2024-03-01 12:00:00', 5, 0, 0), ('S', 'B3', '2024-03-01 12:00:00', 3, 0, 0)");
+            var service = Global.GetInstance<IComputerService>();
+            Assert.Equal(new[] { "B3/3", "B4/5" }, service.GetComputerLogStatistics("未分组", null, March1, March2).Select(i => i.BarCode + "/" + i.Fee).OrderBy(s => s));
+            Assert.Equal(new[] { "B4/5" }, service.GetComputerLogStatistics(null, "B4", March1, March2).Select(i => i.BarCode + "/" + i.Fee));
         }
 
         [Fact]
@@ -143,6 +164,34 @@ namespace SyraZo.Tests
             Assert.Equal(new[] { "2024-03-01/0/1/500", "2024-03-01/2/2/5499", "2024-03-02/1/1/1200" }, charges(null, null));
             Assert.Equal(new[] { "2024-03-01/2/2/5499" }, charges("G2", "B1"));
             Assert.Equal(new[] { "2024-03-02/1/1/1200" }, charges("未分组", null));
+
+            Global.GetInstance<IBarInfoService>().InsertEntity(new BarInfo { Code = "B4", Name = "四号店" });
+            service.InsertEntity(new CashBook { BarCode = "B4", Cash = 300, DateTime = March2 });
+            Assert.Equal(new[] { "2024-03-02/0/1/300", "2024-03-02/1/1/1200" }, charges("未分组", null));
+            Assert.Equal(new[] { "2024-03-02/0/1/300" }, charges(null, "B4"));
+        }
+
+        [Fact]
+        public void EveryReportClosesTheSessionItOpens()
+        {
+            var factory = (ISessionFactory)typeof(ActiveRecordStarter).GetProperty("SessionFactory", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            factory.Statistics.IsStatisticsEnabled = true;
+            Func<long> open = () => factory.Statistics.SessionOpenCount - factory.Statistics.SessionCloseCount;
+            long before = open();
+            var cash = Global.GetInstance<ICashBookService>();
+            cash.GetCashBookStatistics(null, null, March1, March2);
+            cash.GetAccountCenterStatistics(null, null, March1, March2, 0, 0);
+            cash.GetCashBookStatisticsByUserName(null, March1, March2);
+            cash.UnusualMember(March1, March2);
+            cash.GetCashBookStatisticsByCash(null, March1, March2);
+            cash.AccountLogName(null, March1, March2);
+            var reports = Global.GetInstance<IReportService>();
+            reports.UseTimeStatistics(null, null, null, March1, March2);
+            reports.OnlineMemberStatistics(null, null, March1, March2);
+            reports.FeeRankingStatistics(null, null, null, March1, March2);
+            reports.RechargeStatistics(null, null, March1, March2);
+            reports.ConsumeStatistics(null, null, March1, March2);
+            Assert.Equal(before, open());
         }
     }
 }

@@ -33,9 +33,9 @@ namespace SyraZo.Repositories
             //如果酒吧编号不为空，或者为空但是组不为空并且不是全部，因为全部的情况下要查未分组的数据，所以group by,join的时候需要左关联
             if (!string.IsNullOrEmpty(barCode) || (string.IsNullOrEmpty(barCode) && !string.IsNullOrEmpty(groupCode) && groupCode != "全部"))
             {
-                // This filter drops the null-venue rows left by the join. Without it, a venue or
+                // This filter drops the rows the join left without a venue. Without it, a venue or
                 // group query would also total the cash of every other venue under a null group.
-                sb.Append(" and bar.sGroupCode is not null ");
+                sb.Append(" and bar.sBarCode is not null ");
             }
 
             if (startDate != default(DateTime))
@@ -99,7 +99,11 @@ namespace SyraZo.Repositories
             }
             // Allows the query up to 3600 seconds (one hour) before the command times out.
             sQLQuery.SetTimeout(3600);
-            var result = sQLQuery.List();
+            System.Collections.IList result;
+            using (session)
+            {
+                result = sQLQuery.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<CashBookItem> data = new List<CashBookItem>();
@@ -126,9 +130,10 @@ namespace SyraZo.Repositories
         }
 
         /// <summary>
-        /// Lists every venue in tBarInfo with its report count and money totals. smin and emin
-        /// bound iSecond inclusively, and 0 leaves that side open. Unlike the cash-book methods,
-        /// the dates keep their time of day rather than being widened to whole days.
+        /// Lists the venues in tBarInfo of the venue or group, as in GetCashBookStatistics, with
+        /// their report count and money totals. smin and emin bound iSecond inclusively, and 0
+        /// leaves that side open. Unlike the cash-book methods, the dates keep their time of day
+        /// rather than being widened to whole days.
         /// </summary>
         public List<AccountCenterReportItem> GetAccountCenterStatistics(string groupCode, string barCode,
                DateTime startDate, DateTime endDate, int smin, int emin)
@@ -171,6 +176,10 @@ namespace SyraZo.Repositories
             {
                 sb.Append(" and tb.sBarCode = :barCode ");
             }
+            else if (!string.IsNullOrEmpty(groupCode) && groupCode != "全部")
+            {
+                sb.Append(groupCode == "未分组" ? " and (tb.sGroupCode is null or tb.sGroupCode = '') " : " and tb.sGroupCode = :groupCode ");
+            }
 
             // Format with no arguments returns the text unchanged but still throws on any brace in
             // it.
@@ -184,7 +193,15 @@ namespace SyraZo.Repositories
             {
                 sQLQuery.SetString("barCode", barCode);
             }
-            var result = sQLQuery.List();
+            else if (!string.IsNullOrEmpty(groupCode) && groupCode != "全部" && groupCode != "未分组")
+            {
+                sQLQuery.SetString("groupCode", groupCode);
+            }
+            System.Collections.IList result;
+            using (session)
+            {
+                result = sQLQuery.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<AccountCenterReportItem> data = new List<AccountCenterReportItem>();
@@ -248,7 +265,11 @@ namespace SyraZo.Repositories
             {
                 sQLQuery.SetString("barCode", barCode);
             }
-            var result = sQLQuery.List();
+            System.Collections.IList result;
+            using (session)
+            {
+                result = sQLQuery.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<CashBookItem> data = new List<CashBookItem>();
@@ -310,7 +331,11 @@ namespace SyraZo.Repositories
             NHibernate.ISession session = holder.CreateSession(typeof(CashBook));
 
             NHibernate.ISQLQuery sQLQuery = session.CreateSQLQuery(sql);
-            var result = sQLQuery.List();
+            System.Collections.IList result;
+            using (session)
+            {
+                result = sQLQuery.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<string> data = new List<string>();
@@ -369,7 +394,11 @@ namespace SyraZo.Repositories
             {
                 sQLQuery.SetString("barCode", barCode);
             }
-            var result = sQLQuery.List();
+            System.Collections.IList result;
+            using (session)
+            {
+                result = sQLQuery.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<CashBookItem> data = new List<CashBookItem>();
@@ -426,7 +455,11 @@ namespace SyraZo.Repositories
             {
                 sQLQuery.SetString("serialId", sSerialID);
             }
-            var result = sQLQuery.List();
+            System.Collections.IList result;
+            using (session)
+            {
+                result = sQLQuery.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<CashBookItem> data = new List<CashBookItem>();

@@ -358,7 +358,7 @@ namespace SyraZo.Repositories
             sql.Append("where 1 = 1 ");
             if (!string.IsNullOrEmpty(barCode) || (!string.IsNullOrEmpty(groupCode) && groupCode != "全部"))
             {
-                sql.Append(" and bar.sGroupCode is not null ");
+                sql.Append(" and bar.sBarCode is not null ");
             }
             // Whole days, as in the cash book: from the start day's 00:00:00 to the end day's 23:59:59.
             AddDateRange(sql, values, "c.dtStartTime", startDate.Date, endDate == default(DateTime) ? endDate : endDate.Date.AddDays(1).AddSeconds(-1));

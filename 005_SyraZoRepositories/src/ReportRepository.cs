@@ -90,7 +90,11 @@ namespace SyraZo.Repositories
             else if (!string.IsNullOrEmpty(groupCode) && groupCode != "全部" && groupCode != "未分组")
                 query.SetString("groupCode", groupCode);
 
-            var result = query.List();
+            System.Collections.IList result;
+            using (session)
+            {
+                result = query.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<UseTimeItem> list = new List<UseTimeItem>();
@@ -168,7 +172,11 @@ namespace SyraZo.Repositories
             else if (!string.IsNullOrEmpty(groupCode) && groupCode != "全部" && groupCode != "未分组")
                 query.SetString("groupCode", groupCode);
 
-            var result = query.List();
+            System.Collections.IList result;
+            using (session)
+            {
+                result = query.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<OnlineItem> list = new List<OnlineItem>();
@@ -250,7 +258,11 @@ namespace SyraZo.Repositories
             else if (!string.IsNullOrEmpty(groupCode) && groupCode != "全部" && groupCode != "未分组")
                 query.SetString("groupCode", groupCode);
 
-            var result = query.List();
+            System.Collections.IList result;
+            using (session)
+            {
+                result = query.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<FeeItem> list = new List<FeeItem>();
@@ -297,7 +309,7 @@ namespace SyraZo.Repositories
             // columns.
             if (!string.IsNullOrEmpty(barCode) || (string.IsNullOrEmpty(barCode) && !string.IsNullOrEmpty(groupCode) && groupCode != "全部"))
             {
-                strSql.Append(" and bar.sGroupCode is not null ");
+                strSql.Append(" and bar.sBarCode is not null ");
             }
 
             if (startDate != default(DateTime))
@@ -325,8 +337,6 @@ namespace SyraZo.Repositories
                 }
                 else if (groupCode == "未分组")
                 {
-                    // With the "is not null" check above, this branch can only match stores whose
-                    // group code is an empty string.
                     strWhere = " and (bar.sGroupCode is null or bar.sGroupCode = '') ";
                 }
                 else
@@ -347,7 +357,11 @@ namespace SyraZo.Repositories
             else if (!string.IsNullOrEmpty(groupCode) && groupCode != "全部" && groupCode != "未分组")
                 query.SetString("groupCode", groupCode);
 
-            var result = query.List();
+            System.Collections.IList result;
+            using (session)
+            {
+                result = query.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<ChargeItem> list = new List<ChargeItem>();
@@ -422,7 +436,11 @@ namespace SyraZo.Repositories
             else if (!string.IsNullOrEmpty(groupCode) && groupCode != "全部" && groupCode != "未分组")
                 query.SetString("groupCode", groupCode);
 
-            var result = query.List();
+            System.Collections.IList result;
+            using (session)
+            {
+                result = query.List();
+            }
             if (result != null && result.Count > 0)
             {
                 List<ConsumeItem> list = new List<ConsumeItem>();
