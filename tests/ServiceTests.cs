@@ -122,8 +122,11 @@ namespace SyraZo.Tests
             bars.InsertEntity(new BarInfo { Code = "P", ZoneCode = "350000", GroupCode = "G1" });
             bars.InsertEntity(new BarInfo { Code = "C", ZoneCode = "350100", GroupCode = "G1" });
             bars.InsertEntity(new BarInfo { Code = "D", ZoneCode = "350102" });
+            bars.InsertEntity(new BarInfo { Code = "N" });
+            bars.InsertEntity(new BarInfo { Code = "E", ZoneCode = "" });
 
             Dictionary<string, TreeNode<BarInfo>> tree = bars.GetUsingArea();
+            Assert.Equal(new[] { "350000" }, tree.Keys);
             TreeNode<BarInfo> province = tree["350000"];
             Assert.Equal("福建省", province.Name);
             Assert.Equal("P", province.Data.Single().Code);

@@ -70,7 +70,8 @@ namespace SyraZo.Services
         /// </summary>
         public Dictionary<string, TreeNode<BarInfo>> GetUsingArea()
         {
-            List<BarInfo> barInfos = barInfoRepository.Find(null, null);
+            // A venue without a six-character zone code has no place in the tree and is skipped.
+            List<BarInfo> barInfos = barInfoRepository.Find(null, null).Where(p => p.ZoneCode != null && p.ZoneCode.Length >= 6).ToList();
             List<Area> areaInfos = areaRepository.Find(null, null);
             Dictionary<string, TreeNode<BarInfo>> tree = new Dictionary<string, TreeNode<BarInfo>>();
 
@@ -79,8 +80,7 @@ namespace SyraZo.Services
             List<string> zcodes = barInfos.Select(p => p.ZoneCode).Distinct().ToList(); 
             foreach (string key in zcodes)
             {
-                // The first two digits mark the province, e.g. 350102 gives 350000. Codes shorter
-                // than six characters make Substring throw.
+                // The first two digits mark the province, e.g. 350102 gives 350000.
                 string codeProvince = key.Substring(0, 2) + "0000";
                 if (!tree.ContainsKey(codeProvince))
                 {
