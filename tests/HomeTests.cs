@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Security.Principal;
+using System.Threading;
 using System.Web;
 using System.Web.Mvc;
 using System.Web.Routing;
@@ -25,7 +26,7 @@ namespace SyraZo.Tests
         }
 
         /// <summary>A request with a session, signed in as the given user id when one is given.</summary>
-        private static HttpContext Request(string userId = null)
+        internal static HttpContext Request(string userId = null)
         {
             Database.Clear();
             var context = new HttpContext(new HttpRequest("", "http://localhost/", ""), new HttpResponse(new StringWriter()));
@@ -68,9 +69,15 @@ namespace SyraZo.Tests
             var wrongCode = (ViewResult)home.Login(new UserLogin { UserName = "admin", Password = "admin", ValidateCode = "0000" });
             Assert.Equal("ErrorLogin", wrongCode.ViewName);
             Assert.Equal("验证码无效", wrongCode.ViewBag.ErrorLoginMessage);
+            home.GetValidateCode();
+            code = (string)context.Session["ValidateCode"];
             var wrongPassword = (ViewResult)home.Login(new UserLogin { UserName = "admin", Password = "nimda", ValidateCode = code });
             Assert.Equal("用户名或密码无效", wrongPassword.ViewBag.ErrorLoginMessage);
+            // A code is good for one try.
+            Assert.Equal("验证码无效", ((ViewResult)home.Login(new UserLogin { UserName = "admin", Password = "admin", ValidateCode = code })).ViewBag.ErrorLoginMessage);
 
+            home.GetValidateCode();
+            code = (string)context.Session["ValidateCode"];
             var signedIn = (RedirectResult)home.Login(new UserLogin { UserName = "Admin", Password = "admin", ValidateCode = code });
             Assert.Equal("/Home/Index", signedIn.Url);
             Assert.NotEmpty(context.Response.Cookies[FormsAuthentication.FormsCookieName].Value);
@@ -94,10 +101,10 @@ namespace SyraZo.Tests
         [Fact]
         public void OnlyNoLoginActionsPassWithoutASignedInUser()
         {
-            AuthorizationContext Authorize(HttpContext context, string action)
+            AuthorizationContext Authorize(HttpContext context, string action, Type type = null)
             {
                 var controller = new ControllerContext(new HttpContextWrapper(context), new RouteData(), new HomeController());
-                var descriptor = new ReflectedControllerDescriptor(typeof(HomeController)).FindAction(controller, action);
+                var descriptor = new ReflectedControllerDescriptor(type ?? typeof(HomeController)).FindAction(controller, action);
                 var filter = new AuthorizationContext(controller, descriptor);
                 new LoginAttribute().OnAuthorization(filter);
                 return filter;
@@ -108,6 +115,43 @@ namespace SyraZo.Tests
             Assert.IsType<HttpUnauthorizedResult>(Authorize(anonymous, "Index").Result);
             Assert.Equal("/Home/Login", anonymous.Response.RedirectLocation);
             Assert.Null(Authorize(Request("1"), "Index").Result);
+            Assert.IsType<HttpUnauthorizedResult>(Authorize(Request(), "GetUserInfo", typeof(MemberController)).Result);
+            Assert.Null(Authorize(Request(), "Page", typeof(OpenController)).Result);
+        }
+
+        [NoLogin]
+        public class OpenController : Controller
+        {
+            public ActionResult Page()
+            {
+                return null;
+            }
+        }
+
+        [Fact]
+        public void ChangesAnswerOnlyPostAndTheCacheLoopIsNoAction()
+        {
+            var controller = new ControllerContext(new HttpContextWrapper(Request("1")), new RouteData(), new HomeController());
+            var changes = typeof(HomeController).Assembly.GetTypes().Where(t => typeof(Controller).IsAssignableFrom(t))
+                .SelectMany(t => t.GetMethods().Where(m => m.Name.StartsWith("Save") || m.Name.StartsWith("Delete")).Select(m => new ReflectedControllerDescriptor(t).FindAction(controller, m.Name)));
+            Assert.All(changes, Assert.Null);
+            Assert.NotEmpty(changes);
+            Assert.Null(new ReflectedControllerDescriptor(typeof(HomeController)).FindAction(controller, "SelectMemeber"));
+            Assert.NotNull(new ReflectedControllerDescriptor(typeof(HomeController)).FindAction(controller, "Index"));
+        }
+
+        [Fact]
+        public void TheMemberCacheLoopOutlivesAFailedRound()
+        {
+            Database.Clear("tAccountCenter");
+            Database.Execute("insert into tAccountCenter (sBarCode, sSerialID, _sSerialID) values ('B1', 'not base64', 'x')");
+            Exception failure = null;
+            var home = new HomeController();
+            var loop = new Thread(() => { try { home.SelectMemeber(); } catch (Exception e) { failure = e; } }) { IsBackground = true };
+            loop.Start();
+            Thread.Sleep(2000);
+            Assert.Null(failure);
+            Assert.True(loop.IsAlive);
         }
     }
 }

@@ -52,6 +52,8 @@ namespace SyraZo.Tests
             Assert.Equal(300, found.Cost);
 
             Assert.Empty(Data<Pagination<AccountCenter>>(controller.FindPaginationForAccount(new SearchCondition { PageIndex = 1, PageSize = 10, Card = "9999" })).Data);
+            Assert.Equal(new[] { "李*" }, Data<Pagination<AccountCenter>>(controller.FindPaginationForAccount(new SearchCondition { PageIndex = 1, PageSize = 10, Name = "李" })).Data.Select(a => a.TrueName));
+            Assert.Empty(Data<Pagination<AccountCenter>>(controller.FindPaginationForAccount(new SearchCondition { PageIndex = 1, PageSize = 10, Name = "李", Card = "1234" })).Data);
             Assert.Equal(new[] { "B2" }, Data<Pagination<AccountCenter>>(controller.FindPaginationForAccount(new SearchCondition { PageIndex = 1, PageSize = 10, Group = "G2" })).Data.Select(a => a.BarCode));
             Assert.Equal(2, Data<Pagination<AccountCenter>>(controller.FindPaginationForAccount(new SearchCondition { PageIndex = 1, PageSize = 10, Group = "全部", StartTime = DateTime.Today })).RecordCount);
         }
@@ -88,6 +90,7 @@ namespace SyraZo.Tests
             Assert.Empty(Global.GetInstance<ICommonService<AccountMoney>>().Find());
             Assert.Empty(Global.GetInstance<IComputerService>().GetPrents(zhang.SerialID));
             Assert.Equal(1, Database.Count("select count(*) from tUploadYumWeb where sDataType = 'TMember' and sGuid = @p0 and iDelFlag = 1", "guid-" + Zhang));
+            Assert.True(controller.DeleteUserSerialID("U1234"));
         }
 
         [Fact]
@@ -147,6 +150,8 @@ namespace SyraZo.Tests
             Assert.Equal(new[] { "3501**********1234", "3501**********5678" }, details.Data.Select(r => r.SerialIDDes).OrderBy(s => s));
             var byCashier = Data<Pagination<AccountCenterReport>>(controller.FindPaginationForNewMemberDetailList(new SearchCondition { PageIndex = 1, PageSize = 10 }, null, null, "cash"));
             Assert.Equal("cashier", byCashier.Data.Single().UserName);
+            Database.Execute("insert into tAccountReport (sBarCode, sSerialID) values ('B9', 'x')");
+            Assert.Equal("B9", Data<Pagination<AccountCenterReport>>(controller.FindPaginationForNewMemberDetailList(new SearchCondition { Code = "B9", PageIndex = 1, PageSize = 10 }, null, null, null)).Data.Single().BarCode);
         }
     }
 }

@@ -36,6 +36,10 @@ namespace SyraZo.Tests
             Assert.Equal(0, controller.SaveRuleDetail(new ViewRuleDetail { Scheme = "S", UseDays = Tuesday, StartSecond = 10 * 3600, StopSecond = 14 * 3600, Price = 4 }));
             Assert.Equal(0, controller.SaveRuleDetail(new ViewRuleDetail { Scheme = "S", UseDays = Monday, StartSecond = 12 * 3600, StopSecond = 18 * 3600, Price = 5 }));
             Assert.Equal(new[] { 300, 400, 500 }, Global.GetInstance<ICommonService<RuleDetail>>().Find().Select(d => d.Price).OrderBy(p => p));
+
+            // Overnight from 20:00 to 09:00 meets the 08:00 period; 18:00 to midnight meets neither.
+            Assert.Equal(2, controller.SaveRuleDetail(new ViewRuleDetail { Scheme = "S", UseDays = Monday, StartSecond = 20 * 3600, StopSecond = 9 * 3600, Price = 6 }));
+            Assert.Equal(0, controller.SaveRuleDetail(new ViewRuleDetail { Scheme = "S", UseDays = Monday, StartSecond = 18 * 3600, StopSecond = 24 * 3600, Price = 7 }));
         }
     
         [Fact]

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Web;
+using System.Web.Script.Serialization;
 using SyraZo.Center.Web.App_Start;
 using SyraZo.Common;
 using SyraZo.Controllers;
@@ -73,6 +74,7 @@ namespace SyraZo.Tests
             controller.SaveUser(new ViewUser { ID = li, Name = "li", Card = "C1", Menu = "[5]" });
             User edited = (User)controller.GetUserInfo(li).Data;
             Assert.Equal(new object[] { "C1", "系统设置", users.Data[1].MD5Password }, new object[] { edited.SerialID, edited.Entities.Single().Name, edited.MD5Password });
+            Assert.DoesNotContain("Password", new JavaScriptSerializer().Serialize(controller.GetUserInfo(li).Data) + new JavaScriptSerializer().Serialize(users));
             controller.DeleteUser(li);
             Assert.Equal(1, ((Pagination<User>)controller.FindPaginationForUser(1, 10).Data).RecordCount);
 
@@ -89,12 +91,14 @@ namespace SyraZo.Tests
         public void MenusAreListedForTheTreeAndForAUser()
         {
             Database.Clear("tUser");
-            Assert.StartsWith("[{ id: '1', pId: '0', name: '门店管理', url: '/Bar/Index' },", new SettingController().GetAllMenus());
+            Assert.StartsWith("[{\"id\":\"1\",\"pId\":\"0\",\"name\":\"门店管理\",\"url\":\"/Bar/Index\"},", new SettingController().GetAllMenus());
 
-            Database.Execute("insert into tUser (iID, sUserName, sMenus) values (2, 'zhao', '[4,41]')");
+            Database.Execute("insert into tUser (iID, sUserName, sMenus) values (2, 'zhao', '[4,41]'), (3, 'qian', '[5,51]')");
+            HomeTests.Request("3");
             var main = new UserController();
             main.Main(null);
-            Assert.Equal(new[] { "/Log/Index", "/Log/Computer" }, ((List<Menu>)main.ViewData["Menus"]).OrderBy(m => m.ID).Select(m => m.URL));
+            HttpContext.Current = null;
+            Assert.Equal(new[] { "/Setting/Index", "/Setting/User" }, ((List<Menu>)main.ViewData["Menus"]).OrderBy(m => m.ID).Select(m => m.URL));
         }
     }
 }

@@ -34,6 +34,7 @@ namespace SyraZo.Controllers
             return View();
         }
 
+        [HttpPost]
         public bool DeleteBar(int id, string code)
         {
             this.service.DeleteEntity(new List<Parameter>() { 
@@ -52,6 +53,7 @@ namespace SyraZo.Controllers
             return Json(bar, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
         public bool SaveBar(BarInfo bar)
         {
             if (bar.ID == 0)
@@ -151,6 +153,7 @@ namespace SyraZo.Controllers
             return this.Json(group, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
         public bool DeleteGroup(int id)
         {
             this.groupService.DeleteEntity(new List<Parameter>() { 
@@ -159,6 +162,7 @@ namespace SyraZo.Controllers
             return true;
         }
 
+        [HttpPost]
         public bool SaveGroup(BarGroup group)
         {
             if (group.ID == 0)
@@ -239,6 +243,7 @@ namespace SyraZo.Controllers
             return result;
         }
 
+        [HttpPost]
         public bool DeleteLevelScheme(long id)
         {
             LevelScheme scheme = this.schemeService.FindOne(new List<Parameter>() { 
@@ -258,6 +263,7 @@ namespace SyraZo.Controllers
             return true;
         }
 
+        [HttpPost]
         public bool SaveLevelScheme(LevelScheme ls)
         {
 
@@ -279,6 +285,7 @@ namespace SyraZo.Controllers
             return true;
         }
 
+        [HttpPost]
         public bool DeleteLevelDetail(ViewLevelDetail vld)
         {
             LevelDetail detail = this.detailService.FindOne(new List<Parameter>() { 
@@ -290,6 +297,7 @@ namespace SyraZo.Controllers
             return true;
         }
 
+        [HttpPost]
         public bool SaveLevelDetail(ViewLevelDetail vld)
         {
             if (vld.ID == 0)

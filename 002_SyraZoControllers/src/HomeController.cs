@@ -35,7 +35,10 @@ namespace SyraZo.Controllers
         [HttpPost]
         public ActionResult Login(UserLogin ul)
         {
-            if (Session["ValidateCode"] == null || Session["ValidateCode"].ToString() != ul.ValidateCode)
+            // A code is good for one try: the next needs a new picture.
+            var validateCode = Session["ValidateCode"];
+            Session.Remove("ValidateCode");
+            if (validateCode == null || validateCode.ToString() != ul.ValidateCode)
             {
                 ViewBag.ErrorLoginMessage = "验证码无效";
                 return View("ErrorLogin");
@@ -66,19 +69,28 @@ namespace SyraZo.Controllers
             }
         }
 
+        [NonAction]
         public void SelectMemeber()
         {
             Global.GetInstance<ICommonService<AccountCenter>>();
             while (true)
             {
-                HttpRuntime.Cache.Remove("accountCachesyrazo");
-                List<ViewAccount> listview = new List<ViewAccount>();
-                computerService.GetAccount().ForEach(o =>
+                try
                 {
-                    o.sSerialID = Aes.Decrypt(o.sSerialID).Replace("\0", "");
-                    listview.Add(o);
-                });
-                HttpRuntime.Cache.Insert("accountCachesyrazo", listview);
+                    HttpRuntime.Cache.Remove("accountCachesyrazo");
+                    List<ViewAccount> listview = new List<ViewAccount>();
+                    computerService.GetAccount().ForEach(o =>
+                    {
+                        o.sSerialID = Aes.Decrypt(o.sSerialID).Replace("\0", "");
+                        listview.Add(o);
+                    });
+                    HttpRuntime.Cache.Insert("accountCachesyrazo", listview);
+                }
+                catch (Exception ex)
+                {
+                    // The next round tries again.
+                    LogHelper.Default.WriteInfo("会员缓存刷新失败：" + ex.Message);
+                }
                 Thread.Sleep(180000);
 
             }
@@ -136,6 +148,7 @@ namespace SyraZo.Controllers
         /// <param name="opassword">原密码</param>
         /// <param name="password">新密码</param>
         /// <returns></returns>
+        [HttpPost]
         public bool SavePassword(string opassword, string password)
         {
             var userService = Global.GetInstance<IUserService>();

@@ -27,9 +27,10 @@ namespace SyraZo.Controllers
 
         public override void OnAuthorization(AuthorizationContext filterContext)
         {
-            // Passing true also finds NoLoginAttribute inherited from base types, and such actions
-            // skip the check entirely.
-            if (!filterContext.ActionDescriptor.IsDefined(typeof(NoLoginAttribute), true))
+            // Passing true also finds NoLoginAttribute inherited from base types, and such actions,
+            // or every action of such a controller, skip the check entirely.
+            if (!filterContext.ActionDescriptor.IsDefined(typeof(NoLoginAttribute), true)
+                && !filterContext.ActionDescriptor.ControllerDescriptor.IsDefined(typeof(NoLoginAttribute), true))
             {
                 base.OnAuthorization(filterContext);
             }

@@ -48,6 +48,7 @@ namespace SyraZo.Controllers
             return View();
         }
 
+        [HttpPost]
         public bool DeleteUserSerialID(string id)
         {
             var userInfo = onlineService.FindOne(new List<Common.Parameter>() { new Common.Parameter() { Name = "_SerialID", Operator = Common.ConditionType.Equal, Value = id } }, new List<SortOrder>());
@@ -58,10 +59,14 @@ namespace SyraZo.Controllers
             }
                 
             computerService.DeleteMember(id);
-            computerService.deleteMemberForYunMeng(center.CenterGuid);
+            if (center != null)
+            {
+                computerService.deleteMemberForYunMeng(center.CenterGuid);
+            }
         return true;
         }
 
+        [HttpPost]
         public bool DeleteOlineID(string id, string sbarCode,string linkGuid)
         {
 
@@ -69,6 +74,7 @@ namespace SyraZo.Controllers
             return true;
         }
 
+        [HttpPost]
         public bool DeleteUser(long id)
         {
             centerService.DeleteEntity(new List<Common.Parameter>() { new Common.Parameter() { Name = "ID", Operator = Common.ConditionType.Equal, Value = id } });
@@ -111,6 +117,21 @@ namespace SyraZo.Controllers
                     {
                         List<object> obj = new List<object>();
                         obj.AddRange(account);
+                        lstPara.Add(new Parameter() { Name = "ID", Operator = Common.ConditionType.InList, Values = obj });
+                    }
+                    else
+                    {
+                        lstPara.Add(new Parameter() { Name = "SerialID", Operator = Common.ConditionType.Equal, Value = "xxxxxx" });
+                    }
+                }
+                if (!String.IsNullOrEmpty(sc.Name))
+                {
+                    var named = centerService.Find(null, null).Where(p => p.Account != null
+                        && ((TAccount)Aes.BytesToStruct(Aes.Decrypt(p.Account, ""), typeof(TAccount))).nIdentityInfo.sTrueName.Contains(sc.Name)).Select(o => o.ID.ToString()).ToList();
+                    if (named.Count() > 0)
+                    {
+                        List<object> obj = new List<object>();
+                        obj.AddRange(named);
                         lstPara.Add(new Parameter() { Name = "ID", Operator = Common.ConditionType.InList, Values = obj });
                     }
                     else
@@ -291,6 +312,10 @@ namespace SyraZo.Controllers
         public JsonResult GetAccountCenter(long id)
         {
             var userInfo = centerService.FindOne(new List<Common.Parameter>() { new Common.Parameter() { Name = "ID", Operator = Common.ConditionType.Equal, Value = id } }, null);
+            if (userInfo == null)
+            {
+                return Json(null, JsonRequestBehavior.AllowGet);
+            }
              string serialID = "";
             if(userInfo.Account != null)
             {
@@ -547,6 +572,10 @@ namespace SyraZo.Controllers
         public JsonResult GetAccountOnline(long id)
         {
             var userInfo = onlineService.FindOne(new List<Common.Parameter>() { new Common.Parameter() { Name = "ID", Operator = Common.ConditionType.Equal, Value = id } }, null);
+            if (userInfo == null)
+            {
+                return Json(null, JsonRequestBehavior.AllowGet);
+            }
             string serialID = "";
             if (userInfo.Account != null)
             {
@@ -672,6 +701,8 @@ namespace SyraZo.Controllers
 
             int start = 0;
             int end = 0;
+            int.TryParse(sda, out start);
+            int.TryParse(eda, out end);
             List<AccountCenterReportItem> list = cashbook.GetAccountCenterStatistics(sc.Group, sc.Code, sc.StartTime, sc.EndTime, start, end);
             return Json(list, JsonRequestBehavior.AllowGet);
         }
@@ -743,7 +774,7 @@ namespace SyraZo.Controllers
             var pg = accountCenterReportService.FindPagination(sc.PageIndex, sc.PageSize, lstPara, new List<SortOrder>() { new SortOrder() { Name = "ID", Descending = true } });
             pg.Data.ForEach(o =>
             {
-                o.BarCode = bars.Where(k => k.Code == o.BarCode).FirstOrDefault().Name;
+                o.BarCode = bars.Where(k => k.Code == o.BarCode).FirstOrDefault()?.Name ?? o.BarCode;
             });
             return Json(pg, JsonRequestBehavior.AllowGet); ;
             
@@ -796,7 +827,6 @@ namespace SyraZo.Controllers
         }
 
 
-        [NoLogin]
         public JsonResult GetUserInfo(string idNumber)
         {
             List<Common.Parameter> lstPara = new List<Parameter>();

@@ -26,6 +26,7 @@ namespace SyraZo.Controllers
             return View();
         }
 
+        [HttpPost]
         public bool DeleteChain(long id)
         {
             List<Parameter> ps=new List<Parameter>();
@@ -43,6 +44,7 @@ namespace SyraZo.Controllers
             return Json(entity, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
         public bool SaveChainSchema(ChainScheme scheme)
         {
             if (scheme.ID == 0)
@@ -87,6 +89,7 @@ namespace SyraZo.Controllers
             return Json(isdeposit, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
         public JsonResult SaveAutoDeposit(int status)
         {
             int isdeposit = 0;
@@ -127,6 +130,7 @@ namespace SyraZo.Controllers
             return Json(list, JsonRequestBehavior.AllowGet);
         }
 
+        [HttpPost]
         public bool DeleteDepositScheme(long id)
         {
             var data = depositService.FindOne(new List<Parameter>() { new Parameter() { Name = "ID", Operator = ConditionType.Equal, Value = id } }, null);
@@ -149,12 +153,14 @@ namespace SyraZo.Controllers
             return true;
         }
 
+        [HttpPost]
         public bool DeleteDepositSchemeDetail(int id)
         {
             depositDetailService.DeleteEntity(new List<Parameter>() { new Parameter() { Name = "ID", Operator = ConditionType.Equal, Value = id } });
             return true;
         }
 
+        [HttpPost]
         public bool SaveDepositScheme(DepositScheme info)
         {
             if (info.ID == 0)
@@ -168,6 +174,7 @@ namespace SyraZo.Controllers
             return true;
         }
 
+        [HttpPost]
         public bool SaveDepositSchemeDetail(DepositDetail detail)
         {
            
@@ -296,6 +303,7 @@ namespace SyraZo.Controllers
             return string.Format("{0}:{1}:{2}", hour.ToString("00"), minute.ToString("00"), second.ToString("00"));
         }
 
+        [HttpPost]
         public bool SaveRuleScheme(ViewRuleScheme vrs)
         {
             RuleScheme rs = new RuleScheme();
@@ -325,6 +333,7 @@ namespace SyraZo.Controllers
             return true;
         }
 
+        [HttpPost]
         public bool DeleteRuleScheme(int id)
         {
             var data = ruleService.FindOne(new List<Parameter>() { new Parameter() { Name = "ID", Operator = ConditionType.Equal, Value = id } }, null);
@@ -344,6 +353,7 @@ namespace SyraZo.Controllers
             return true;
         }
 
+        [HttpPost]
         public bool DeleteRuleDetail(int id)
         {
             var detail = ruleDetailService.FindOne(new List<Parameter>() { new Parameter() { Name = "ID", Operator = ConditionType.Equal, Value = id } }, null);
@@ -351,6 +361,7 @@ namespace SyraZo.Controllers
             return true;
         }
 
+        [HttpPost]
         public int SaveRuleDetail(ViewRuleDetail vrd)
         {
             RuleDetail rd = new RuleDetail();
@@ -392,7 +403,7 @@ namespace SyraZo.Controllers
                             }
                             else
                             {
-                                if (!(rd.StartSecond >= item.StopSecond && rd.StopSecond <= item.StopSecond))
+                                if (!(rd.StartSecond >= item.StopSecond && rd.StopSecond <= item.StartSecond) || item.StartSecond > item.StopSecond)
                                 {
                                     return 2;
                                 }
@@ -402,7 +413,7 @@ namespace SyraZo.Controllers
                         {
                             if (rd.StartSecond < rd.StopSecond)
                             {
-                                if ((rd.StopSecond > item.StartSecond || rd.StartSecond < item.StopSecond - 86400))
+                                if ((rd.StartSecond < item.StopSecond || rd.StopSecond - 86400 > item.StartSecond || item.StartSecond > item.StopSecond))
                                 {
                                     return 2;
                                 }

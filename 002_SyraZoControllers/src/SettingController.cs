@@ -26,8 +26,8 @@ namespace SyraZo.Controllers
         #region 菜单
         public string GetAllMenus()
         {
-            var menus = menuService.Find(null, null).Select(menu => string.Format("{{ id: '{0}', pId: '{1}', name: '{2}', url: '{3}' }}", menu.ID, menu.Parent, menu.Name, menu.URL)).ToList();
-            return string.Format("[{0}]", string.Join(",", menus.ToArray()));
+            var menus = menuService.Find(null, null).Select(menu => new { id = menu.ID.ToString(), pId = menu.Parent.ToString(), name = menu.Name, url = menu.URL }).ToList();
+            return JsonConvert.SerializeObject(menus);
         }
         #endregion
 
@@ -152,11 +152,16 @@ namespace SyraZo.Controllers
         {
             User user = userService.FindOne(new List<Parameter> { 
                 new Parameter { Name = "ID", Operator = ConditionType.Equals, Value = id } }, null);
+            if (user == null)
+            {
+                return Json(null, JsonRequestBehavior.AllowGet);
+            }
             user.Entities = userService.GetMenus(id);
             return Json(user, JsonRequestBehavior.AllowGet);
         }
 
         #region 保存用户
+        [HttpPost]
         public bool SaveUser(ViewUser vu)
         {
             if (vu.ID == 0)
@@ -175,7 +180,10 @@ namespace SyraZo.Controllers
             {
                 User user = userService.FindOne(new List<Parameter> {
                     new Parameter { Name = "ID", Operator = ConditionType.Equals, Value = vu.ID } }, null);
-
+                if (user == null)
+                {
+                    return false;
+                }
                 user.Name = vu.Name;
                 user.SerialID = string.IsNullOrEmpty(vu.Card) ? null : vu.Card;
                 user.Role = vu.Role;
@@ -189,6 +197,7 @@ namespace SyraZo.Controllers
             return true;
         }
         #endregion
+        [HttpPost]
         public bool DeleteUser(int id)
         {
             User user = userService.FindOne(new List<Parameter> {
@@ -238,6 +247,7 @@ namespace SyraZo.Controllers
         /// <summary>
         /// 删除角色
         /// </summary>
+        [HttpPost]
         public bool DeleteRole(int id)
         {
             Role role = roleService.FindOne(new List<Parameter> {
@@ -251,6 +261,7 @@ namespace SyraZo.Controllers
         /// <summary>
         /// 保存提交的角色
         /// </summary>
+        [HttpPost]
         public bool SaveRole(ViewRole vr)
         {
             if (vr.ID == 0)

@@ -10,7 +10,7 @@ namespace SyraZo.Controllers
     {
         public ActionResult Main(User user)
         {
-            List<Menu> menus = Global.GetInstance<SyraZo.IServices.IUserService>().GetMenus(2);
+            List<Menu> menus = Global.GetInstance<SyraZo.IServices.IUserService>().GetMenus(Utility.CurrentUser.ID);
             ViewData.Add("Menus", menus);
             return View();
         }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Web.Script.Serialization;
 using Castle.ActiveRecord;
 
 namespace SyraZo.Entities
@@ -650,6 +651,7 @@ namespace SyraZo.Entities
         public string Name { get; set; }
         
         [Property(Column = "sPassword", NotNull=false, Length = 64)]
+        [ScriptIgnore]
         public string Password { get; set; }
         
         [Property(Column = "sRole", NotNull=false, Length = 32)]
@@ -665,6 +667,7 @@ namespace SyraZo.Entities
         public int Source { get; set; }
 
         [Property(Column = "sMD5Password", NotNull=false, Length = 64)]
+        [ScriptIgnore]
         public string MD5Password { get; set; }
 
         [Property(Column = "sMenus", NotNull=false, Length = 1024)]
