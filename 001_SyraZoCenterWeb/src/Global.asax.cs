@@ -21,6 +21,8 @@ namespace SyraZo.Center.Web
 
     public class MvcApplication : System.Web.HttpApplication
     {
+        private static IScheduler scheduler;
+
         /// <summary>
         /// Jobs are scheduled last, after ActiveRecord is initialised, so a trigger that fires at
         /// once finds the mappings ready.
@@ -44,6 +46,14 @@ namespace SyraZo.Center.Web
 
             CleanJobs();
         }
+
+        /// <summary>
+        /// The scheduler stops with the application; Application_Start makes a new one.
+        /// </summary>
+        protected void Application_End()
+        {
+            scheduler?.Shutdown().Wait();
+        }
         //旧MemberUploadJob和新昨天原MemberUploadJob，会员缓存
         private static void CleanJobs()
         {
@@ -54,7 +64,7 @@ namespace SyraZo.Center.Web
             string dtcCach = ConfigurationManager.AppSettings["trigDtcCache"];
 
             // 定义一个Scheduler
-            IScheduler scheduler = new StdSchedulerFactory().GetScheduler().Result;
+            scheduler = new StdSchedulerFactory().GetScheduler().Result;
             //定义任务类
 
             //清洗数据任务

@@ -15,11 +15,11 @@ namespace SyraZo.Center.Web
         protected override IController GetControllerInstance(RequestContext requestContext, Type controllerType)
         {
             IController controller = null;
-            // No controller matched the route, so return null before the base factory or the proxy
-            // sees a null type.
+            // No controller matched the route: the base factory answers it with a 404 before the
+            // proxy sees a null type.
             if(controllerType == null)
             {
-                return null;
+                return base.GetControllerInstance(requestContext, controllerType);
             }
             controller = base.GetControllerInstance(requestContext, controllerType);
 
