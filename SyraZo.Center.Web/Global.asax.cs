@@ -44,7 +44,7 @@ namespace SyraZo.Center.Web
             // other assembly is not.
             ActiveRecordStarter.Initialize(Assembly.GetAssembly(typeof(User)), source);
 
-            CleanJobs();
+            ScheduleJobs();
         }
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace SyraZo.Center.Web
             scheduler?.Shutdown().Wait();
         }
         //旧MemberUploadJob和新昨天原MemberUploadJob，会员缓存
-        private static void CleanJobs()
+        private static void ScheduleJobs()
         {
             //定义任务调度时间
              string dtcCleanData = ConfigurationManager.AppSettings["trigCleanData"];

@@ -14,18 +14,15 @@ namespace SyraZo.Center.Web
     {
         protected override IController GetControllerInstance(RequestContext requestContext, Type controllerType)
         {
-            IController controller = null;
             // No controller matched the route: the base factory answers it with a 404 before the
             // proxy sees a null type.
             if(controllerType == null)
             {
                 return base.GetControllerInstance(requestContext, controllerType);
             }
-            controller = base.GetControllerInstance(requestContext, controllerType);
+            IController controller = base.GetControllerInstance(requestContext, controllerType);
 
-            controller = Global.GetDynamicProxy(controller);
-
-            return controller;
+            return Global.GetDynamicProxy(controller);
         }
     }
 }
