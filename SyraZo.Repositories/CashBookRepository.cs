@@ -88,39 +88,39 @@ namespace SyraZo.Repositories
             ISessionFactoryHolder holder = ActiveRecordMediator.GetSessionFactoryHolder();
             NHibernate.ISession session = holder.CreateSession(typeof(CashBook));
 
-            NHibernate.ISQLQuery sQLQuery = session.CreateSQLQuery(sql);
+            NHibernate.ISQLQuery query = session.CreateSQLQuery(sql);
             if (!string.IsNullOrEmpty(barCode))
             {
-                sQLQuery.SetString("barCode", barCode);
+                query.SetString("barCode", barCode);
             }
             else if (groupParameter != null)
             {
-                sQLQuery.SetString("groupCode", groupParameter);
+                query.SetString("groupCode", groupParameter);
             }
             // Allows the query up to 3600 seconds (one hour) before the command times out.
-            sQLQuery.SetTimeout(3600);
+            query.SetTimeout(3600);
             System.Collections.IList result;
             using (session)
             {
-                result = sQLQuery.List();
+                result = query.List();
             }
             if (result != null && result.Count > 0)
             {
                 List<CashBookItem> data = new List<CashBookItem>();
                 foreach (object obj in result)
                 {
-                    object[] _ = (object[])obj;
+                    object[] row = (object[])obj;
                     CashBookItem item = new CashBookItem();
-                    item.GroupCode = (string)_[0];
-                    item.BarCode = (string)_[1];
-                    item.BarName = (string)_[2];
+                    item.GroupCode = (string)row[0];
+                    item.BarCode = (string)row[1];
+                    item.BarName = (string)row[2];
                     // The operation type comes back boxed as a byte. It must be unboxed to byte
                     // first and then widened; unboxing it straight to int throws
                     // InvalidCastException.
-                    item.OperType = (int)(byte)_[3];
+                    item.OperType = (int)(byte)row[3];
                     // The sum is read as a boxed int. A column type that returns a wider value
                     // would make this cast throw.
-                    item.Cash = (int)_[4];
+                    item.Cash = (int)row[4];
                     data.Add(item);
                 }
                 return data;
@@ -188,33 +188,33 @@ namespace SyraZo.Repositories
             ISessionFactoryHolder holder = ActiveRecordMediator.GetSessionFactoryHolder();
             NHibernate.ISession session = holder.CreateSession(typeof(CashBook));
 
-            NHibernate.ISQLQuery sQLQuery = session.CreateSQLQuery(sql);
+            NHibernate.ISQLQuery query = session.CreateSQLQuery(sql);
             if (!string.IsNullOrEmpty(barCode))
             {
-                sQLQuery.SetString("barCode", barCode);
+                query.SetString("barCode", barCode);
             }
             else if (!string.IsNullOrEmpty(groupCode) && groupCode != "全部" && groupCode != "未分组")
             {
-                sQLQuery.SetString("groupCode", groupCode);
+                query.SetString("groupCode", groupCode);
             }
             System.Collections.IList result;
             using (session)
             {
-                result = sQLQuery.List();
+                result = query.List();
             }
             if (result != null && result.Count > 0)
             {
                 List<AccountCenterReportItem> data = new List<AccountCenterReportItem>();
                 foreach (object obj in result)
                 {
-                    object[] _ = (object[])obj;
+                    object[] row = (object[])obj;
                     AccountCenterReportItem item = new AccountCenterReportItem();
-                    item.BarCode = (string)_[0];
-                    item.BarName = (string)_[1];
-                    item.CountNum = (int)_[2];
-                    item.Money = (int)_[3];
-                    item.Present =  (int)_[4];
-                    item.Deposit=   (int)_[5];
+                    item.BarCode = (string)row[0];
+                    item.BarName = (string)row[1];
+                    item.CountNum = (int)row[2];
+                    item.Money = (int)row[3];
+                    item.Present =  (int)row[4];
+                    item.Deposit=   (int)row[5];
                     data.Add(item);
                 }
                 return data;
@@ -260,27 +260,27 @@ namespace SyraZo.Repositories
             ISessionFactoryHolder holder = ActiveRecordMediator.GetSessionFactoryHolder();
             NHibernate.ISession session = holder.CreateSession(typeof(CashBook));
 
-            NHibernate.ISQLQuery sQLQuery = session.CreateSQLQuery(sql);
+            NHibernate.ISQLQuery query = session.CreateSQLQuery(sql);
             if (!string.IsNullOrEmpty(barCode))
             {
-                sQLQuery.SetString("barCode", barCode);
+                query.SetString("barCode", barCode);
             }
             System.Collections.IList result;
             using (session)
             {
-                result = sQLQuery.List();
+                result = query.List();
             }
             if (result != null && result.Count > 0)
             {
                 List<CashBookItem> data = new List<CashBookItem>();
                 foreach (object obj in result)
                 {
-                    object[] _ = (object[])obj;
+                    object[] row = (object[])obj;
                     CashBookItem item = new CashBookItem();
-                    item.BarCode = (string)_[0];
-                    item.BarName = (string)_[1];
-                    item.Cash = (int)_[2];
-                    item.UserName = (string)_[3];
+                    item.BarCode = (string)row[0];
+                    item.BarName = (string)row[1];
+                    item.Cash = (int)row[2];
+                    item.UserName = (string)row[3];
                     data.Add(item);
                 }
                 return data;
@@ -330,11 +330,11 @@ namespace SyraZo.Repositories
             ISessionFactoryHolder holder = ActiveRecordMediator.GetSessionFactoryHolder();
             NHibernate.ISession session = holder.CreateSession(typeof(CashBook));
 
-            NHibernate.ISQLQuery sQLQuery = session.CreateSQLQuery(sql);
+            NHibernate.ISQLQuery query = session.CreateSQLQuery(sql);
             System.Collections.IList result;
             using (session)
             {
-                result = sQLQuery.List();
+                result = query.List();
             }
             if (result != null && result.Count > 0)
             {
@@ -343,8 +343,7 @@ namespace SyraZo.Repositories
                 {
                     // With a single selected column each row comes back as the bare value, not an
                     // object array.
-                    string _ = (string)obj;
-                    data.Add(_);
+                    data.Add((string)obj);
                 }
                 return data;
             }
@@ -389,27 +388,27 @@ namespace SyraZo.Repositories
             ISessionFactoryHolder holder = ActiveRecordMediator.GetSessionFactoryHolder();
             NHibernate.ISession session = holder.CreateSession(typeof(CashBook));
 
-            NHibernate.ISQLQuery sQLQuery = session.CreateSQLQuery(sql);
+            NHibernate.ISQLQuery query = session.CreateSQLQuery(sql);
             if (!string.IsNullOrEmpty(barCode))
             {
-                sQLQuery.SetString("barCode", barCode);
+                query.SetString("barCode", barCode);
             }
             System.Collections.IList result;
             using (session)
             {
-                result = sQLQuery.List();
+                result = query.List();
             }
             if (result != null && result.Count > 0)
             {
                 List<CashBookItem> data = new List<CashBookItem>();
                 foreach (object obj in result)
                 {
-                    object[] _ = (object[])obj;
+                    object[] row = (object[])obj;
                     CashBookItem item = new CashBookItem();
-                    item.BarCode = (string)_[0];
-                    item.BarName = (string)_[1];
-                    item.Cash = (int)_[2];
-                    item.UserName = (string)_[3];
+                    item.BarCode = (string)row[0];
+                    item.BarName = (string)row[1];
+                    item.Cash = (int)row[2];
+                    item.UserName = (string)row[3];
                     data.Add(item);
                 }
                 return data;
@@ -450,30 +449,30 @@ namespace SyraZo.Repositories
             ISessionFactoryHolder holder = ActiveRecordMediator.GetSessionFactoryHolder();
             NHibernate.ISession session = holder.CreateSession(typeof(CashBook));
 
-            NHibernate.ISQLQuery sQLQuery = session.CreateSQLQuery(sql);
+            NHibernate.ISQLQuery query = session.CreateSQLQuery(sql);
             if (!string.IsNullOrEmpty(sSerialID))
             {
-                sQLQuery.SetString("serialId", sSerialID);
+                query.SetString("serialId", sSerialID);
             }
             System.Collections.IList result;
             using (session)
             {
-                result = sQLQuery.List();
+                result = query.List();
             }
             if (result != null && result.Count > 0)
             {
                 List<CashBookItem> data = new List<CashBookItem>();
                 foreach (object obj in result)
                 {
-                    object[] _ = (object[])obj;
+                    object[] row = (object[])obj;
                     CashBookItem item = new CashBookItem();
-                    item.BarCode = (string)_[0];
-                    item.BarName = (string)_[1];
-                    item.Cash = (int)_[2];
-                    item.UserName = (string)_[3];
+                    item.BarCode = (string)row[0];
+                    item.BarName = (string)row[1];
+                    item.Cash = (int)row[2];
+                    item.UserName = (string)row[3];
                     // Relies on tDateTime never being null, since unboxing null to DateTime
                     // throws.
-                    item.TDateTime = (DateTime)_[4];
+                    item.TDateTime = (DateTime)row[4];
                     data.Add(item);
                 }
                 return data;

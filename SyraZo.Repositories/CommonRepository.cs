@@ -119,9 +119,7 @@ namespace SyraZo.Repositories
            
            // Returns null when nothing matches. Without orders, which row counts as first is not
            // defined.
-           T model = ActiveRecordMediator<T>.FindFirst(criteria);
-            
-            return model;
+            return ActiveRecordMediator<T>.FindFirst(criteria);
             
         }
 
@@ -190,9 +188,7 @@ namespace SyraZo.Repositories
                 }
             }
 
-           List<T> model = ActiveRecordMediator<T>.FindAll(criteria).ToList();
-           
-            return model;
+            return ActiveRecordMediator<T>.FindAll(criteria).ToList();
         }
 
         /// <summary>
@@ -204,7 +200,7 @@ namespace SyraZo.Repositories
             Pagination<T> pagination = new Pagination<T>();
             pagination.PageIndex = pageIndex;
             pagination.PageSize = pageSize;
-            int count = (pageIndex - 1) * pageSize;
+            int offset = (pageIndex - 1) * pageSize;
             DetachedCriteria criteria = DetachedCriteria.For<T>();
             if (conditions != null && conditions.Count > 0)
             {
@@ -275,7 +271,7 @@ namespace SyraZo.Repositories
             
             // Without orders, the rows on each page are not in a fixed order, so pages may overlap
             // or skip rows.
-            pagination.Data = ActiveRecordMediator<T>.SlicedFindAll(count, pageSize, criteria).ToList();
+            pagination.Data = ActiveRecordMediator<T>.SlicedFindAll(offset, pageSize, criteria).ToList();
            
             return pagination;
         }

@@ -101,17 +101,17 @@ namespace SyraZo.Repositories
 
                 foreach (var item in result)
                 {
-                    object[] array = (object[])item;
+                    object[] row = (object[])item;
 
                     UseTimeItem useTime = new UseTimeItem();
-                    useTime.GroupCode = (string)array[0];
-                    useTime.BarCode = (string)array[1];
-                    useTime.BarName = (string)array[2];
-                    useTime.TrueName = (string)array[3];
-                    useTime.SerialID = (string)array[4];
+                    useTime.GroupCode = (string)row[0];
+                    useTime.BarCode = (string)row[1];
+                    useTime.BarName = (string)row[2];
+                    useTime.TrueName = (string)row[3];
+                    useTime.SerialID = (string)row[4];
                     // The direct cast requires sum(UseTime) to come back as a 32-bit int; a wider
                     // column type would throw here.
-                    useTime.Time = (int)array[5];
+                    useTime.Time = (int)row[5];
 
                     list.Add(useTime);
                 }
@@ -183,12 +183,12 @@ namespace SyraZo.Repositories
 
                 foreach (var item in result)
                 {
-                    object[] array = (object[])item;
+                    object[] row = (object[])item;
 
                     OnlineItem onlineItem = new OnlineItem();
-                    onlineItem.DateTime = (string)array[0];
-                    onlineItem.Hour = (int)array[1];
-                    onlineItem.Members = (int)array[2];
+                    onlineItem.DateTime = (string)row[0];
+                    onlineItem.Hour = (int)row[1];
+                    onlineItem.Members = (int)row[2];
 
                     list.Add(onlineItem);
                 }
@@ -269,15 +269,15 @@ namespace SyraZo.Repositories
 
                 foreach (var item in result)
                 {
-                    object[] array = (object[])item;
+                    object[] row = (object[])item;
 
                     FeeItem feeItem = new FeeItem();
-                    feeItem.TrueName = (string)array[0];
-                    feeItem.SerialID = (string)array[1];
+                    feeItem.TrueName = (string)row[0];
+                    feeItem.SerialID = (string)row[1];
                     // Fee, time and count casts assume each sum is returned as int.
-                    feeItem.Fee = (int)array[2];
-                    feeItem.Time = (int)array[3];
-                    feeItem.Num = (int)array[4];
+                    feeItem.Fee = (int)row[2];
+                    feeItem.Time = (int)row[3];
+                    feeItem.Num = (int)row[4];
 
                     list.Add(feeItem);
                 }
@@ -368,13 +368,13 @@ namespace SyraZo.Repositories
 
                 foreach (var item in result)
                 {
-                    object[] array = (object[])item;
+                    object[] row = (object[])item;
 
                     ChargeItem chargeItem = new ChargeItem();
-                    chargeItem.Date = (string)array[0];
-                    chargeItem.Scope = (int)array[1];
-                    chargeItem.Times = (int)array[2];
-                    chargeItem.Cash = (int)array[3];
+                    chargeItem.Date = (string)row[0];
+                    chargeItem.Scope = (int)row[1];
+                    chargeItem.Times = (int)row[2];
+                    chargeItem.Cash = (int)row[3];
 
                     list.Add(chargeItem);
                 }
@@ -447,12 +447,12 @@ namespace SyraZo.Repositories
 
                 foreach (var item in result)
                 {
-                    object[] array = (object[])item;
+                    object[] row = (object[])item;
 
                     ConsumeItem consumeItem = new ConsumeItem();
-                    consumeItem.DateTime = (string)array[0];
-                    consumeItem.Time = (int)array[1];
-                    consumeItem.Fee = (int)array[2];
+                    consumeItem.DateTime = (string)row[0];
+                    consumeItem.Time = (int)row[1];
+                    consumeItem.Fee = (int)row[2];
 
                     list.Add(consumeItem);
                 }
