@@ -27,13 +27,13 @@ namespace SyraZo.Entities
 		{
 			return false;
 		}
-		AccountDepositKeys params_ = obj as AccountDepositKeys;
-		if (params_ == null)
+		AccountDepositKeys other = obj as AccountDepositKeys;
+		if (other == null)
 		{
 			return false;
 		}
 		// Case-sensitive comparison of both parts.
-		if (params_.sBarCode != sBarCode || params_.sSerialID != sSerialID)
+		if (other.sBarCode != sBarCode || other.sSerialID != sSerialID)
 		{
 			return false;
 		}

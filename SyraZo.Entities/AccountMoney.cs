@@ -28,13 +28,13 @@ namespace SyraZo.Entities
 		{
 			return false;
 		}
-		AccountMoneyKeys params_ = obj as AccountMoneyKeys;
-		if (params_ == null)
+		AccountMoneyKeys other = obj as AccountMoneyKeys;
+		if (other == null)
 		{
 			return false;
 		}
 		// Keys are equal only when both strings match exactly, including letter case.
-		if (params_.sBarCode != sBarCode || params_.sSerialID != sSerialID)
+		if (other.sBarCode != sBarCode || other.sSerialID != sSerialID)
 		{
 			return false;
 		}

@@ -28,13 +28,13 @@ namespace SyraZo.Entities
             {
                 return false;
             }
-            AccountPresentKeys params_ = obj as AccountPresentKeys;
-            if (params_ == null)
+            AccountPresentKeys other = obj as AccountPresentKeys;
+            if (other == null)
             {
                 return false;
             }
             // Plain string comparison, so keys that differ only in letter case are not equal.
-            if (params_.sBarCode != sBarCode || params_.sSerialID != sSerialID)
+            if (other.sBarCode != sBarCode || other.sSerialID != sSerialID)
             {
                 return false;
             }

@@ -15,12 +15,8 @@ namespace SyraZo.Entities
         [Property(Column = "id")]
         public int id { get; set; }
 
-        /// <summary>
-        /// The property name xuehao differs from the column name xuhao; the attribute decides the
-        /// column.
-        /// </summary>
         [Property(Column = "xuhao")]
-        public int xuehao { get; set; }
+        public int xuhao { get; set; }
 
         [Property(Column = "paramtext1")]
         public string paramtext1 { get; set; }

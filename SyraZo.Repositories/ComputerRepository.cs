@@ -295,13 +295,13 @@ namespace SyraZo.Repositories
         public int InsertDict(Dict dict)
         {
             return Execute("insert into tDict (id, xuhao, paramtext1, paramtext2, paramint, DictGuid) values (:p0, :p1, :p2, :p3, :p4, :p5)",
-                dict.id, dict.xuehao, dict.paramtext1, dict.paramtext2, dict.paramint, dict.DictGuid);
+                dict.id, dict.xuhao, dict.paramtext1, dict.paramtext2, dict.paramint, dict.DictGuid);
         }
 
         public int updateDict(Dict dict)
         {
             return Execute("update tDict set xuhao = :p0, paramtext1 = :p1, paramtext2 = :p2, paramint = :p3 where id = :p4",
-                dict.xuehao, dict.paramtext1, dict.paramtext2, dict.paramint, dict.id);
+                dict.xuhao, dict.paramtext1, dict.paramtext2, dict.paramint, dict.id);
         }
 
         #endregion
