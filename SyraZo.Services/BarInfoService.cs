@@ -61,7 +61,7 @@ namespace SyraZo.Services
                 tree[groupName].Data = ungrouped;
             }
 
-            return tree.Values.ToList<TreeNode<BarInfo>>();
+            return tree.Values.ToList();
         }
 
         /// <summary>
