@@ -210,10 +210,10 @@ namespace SyraZo.Controllers
         public bool IsLevelSchemeUse(string levelName)
         {
             bool result = true;
-            List<LevelDetail> LevelDetail = this.detailService.Find(new List<Parameter>() { 
+            List<LevelDetail> details = this.detailService.Find(new List<Parameter>() { 
                 new Parameter(){Name = "ID.Scheme", Operator = ConditionType.Equal, Value = levelName}
             }, null);
-            foreach (LevelDetail item in LevelDetail)
+            foreach (LevelDetail item in details)
             {
                 AccountCenter account = this.accountService.FindOne(new List<Parameter>() { 
                     new Parameter(){Name = "LevelName", Operator = ConditionType.Equal, Value = item.ID.Name}
@@ -249,12 +249,12 @@ namespace SyraZo.Controllers
             LevelScheme scheme = this.schemeService.FindOne(new List<Parameter>() { 
                 new Parameter(){Name = "ID", Operator = ConditionType.Equal, Value = id}
             }, null);
-            List<LevelDetail> LevelDetail = this.detailService.Find(new List<Parameter>() { 
+            List<LevelDetail> details = this.detailService.Find(new List<Parameter>() { 
                 new Parameter(){Name = "ID.Scheme", Operator = ConditionType.Equal, Value = scheme.Name}
             }, null);
-            if (LevelDetail != null && LevelDetail.Count > 0)
+            if (details != null && details.Count > 0)
             {
-                foreach (LevelDetail item in LevelDetail)
+                foreach (LevelDetail item in details)
                 {
                     this.detailService.DeleteEntity(item);
                 }
@@ -365,63 +365,63 @@ namespace SyraZo.Controllers
         public string GetAreaTree()
         {
             List<Area> areas = Utility.Areas;
-            List<string> list2 = new List<string>();
-            List<string> collection = (from s in from p in areas where p.ID.Substring(2) == "0000" select p
+            List<string> nodes = new List<string>();
+            List<string> provinceNodes = (from s in from p in areas where p.ID.Substring(2) == "0000" select p
                                        select string.Format("{{ id: '{0}', pId: '{1}', name: '{2}' }}",
-                                       new object[] { s.ID, null, s.Name })).ToList<string>();
-            List<string> collection2 = (from s in from p in areas
+                                       new object[] { s.ID, null, s.Name })).ToList();
+            List<string> cityNodes = (from s in from p in areas
                                         where (p.ID.Substring(2) != "0000") && (p.ID.Substring(4) == "00")
                                         select p
                                         select string.Format("{{ id: '{0}', pId: '{1}', name: '{2}' }}",
-                                        new object[] { s.ID, s.Province, s.Name })).ToList<string>();
-            List<string> collection3 = (from s in from p in areas where p.ID.Substring(4) != "00" select p
+                                        new object[] { s.ID, s.Province, s.Name })).ToList();
+            List<string> districtNodes = (from s in from p in areas where p.ID.Substring(4) != "00" select p
                                         select string.Format("{{ id: '{0}', pId: '{1}', name: '{2}' }}",
-                                        new object[] { s.ID, s.City, s.Name })).ToList<string>();
-            list2.AddRange(collection);
-            list2.AddRange(collection2);
-            list2.AddRange(collection3);
-            return string.Format("[{0}]", string.Join(",", list2.ToArray()));
+                                        new object[] { s.ID, s.City, s.Name })).ToList();
+            nodes.AddRange(provinceNodes);
+            nodes.AddRange(cityNodes);
+            nodes.AddRange(districtNodes);
+            return string.Format("[{0}]", string.Join(",", nodes.ToArray()));
         }
 
         public string GetGroupTree()
         {
-            List<BarGroup> BarGroups = this.groupService.Find(null, null);
+            List<BarGroup> groups = this.groupService.Find(null, null);
             List<string> list = new List<string>();
-            List<string> collection = (from s in BarGroups
+            List<string> groupNodes = (from s in groups
                                        select string.Format("{{ id: '{0}', pId: '{1}', name: '{2}', type: 'group' }}",
-      new object[] { s.ID, null, s.Code })).ToList<string>();
+      new object[] { s.ID, null, s.Code })).ToList();
 
-            list.AddRange(collection);
+            list.AddRange(groupNodes);
             list.Add("{ id: '0', pId: '', name: '未分组', type: 'group' }");
             return string.Format("[{0}]", string.Join(",", list.ToArray()));
         }
 
         public JsonResult SearchBarsFromGroup(string id, string pid, string type)
         {
-            List<BarInfo> BarInfoes = Global.GetInstance<IBarInfoService>().Find(null, null);
+            List<BarInfo> bars = Global.GetInstance<IBarInfoService>().Find(null, null);
             if (type == "group")
             {
-                var barinfos = BarInfoes.Where(p => p.GroupCode == id).ToList();
+                var barinfos = bars.Where(p => p.GroupCode == id).ToList();
                 return Json(barinfos, JsonRequestBehavior.AllowGet);
             }
             else
             {
-                var barinfo = BarInfoes.Where(p => p.ID == int.Parse(id)).ToList();
+                var barinfo = bars.Where(p => p.ID == int.Parse(id)).ToList();
                 return Json(barinfo, JsonRequestBehavior.AllowGet);
             }
         }
 
         public JsonResult SearchBarsFromArea(string id, string pid, string type)
         {
-            List<BarInfo> BarInfoes = Global.GetInstance<IBarInfoService>().Find(null, null);
+            List<BarInfo> bars = Global.GetInstance<IBarInfoService>().Find(null, null);
             if (type == "area")
             {
-                var barinfos = BarInfoes.Where(p => p.ZoneCode == id).ToList();
+                var barinfos = bars.Where(p => p.ZoneCode == id).ToList();
                 return Json(barinfos, JsonRequestBehavior.AllowGet);
             }
             else
             {
-                var barinfo = BarInfoes.Where(p => p.ID == int.Parse(id)).ToList();
+                var barinfo = bars.Where(p => p.ID == int.Parse(id)).ToList();
                 return Json(barinfo, JsonRequestBehavior.AllowGet);
             }
         }

@@ -102,8 +102,8 @@ namespace SyraZo.Controllers
         {
             if (Interlocked.CompareExchange(ref accountCacheThreadStarted, 1, 0) == 0)
             {
-                Thread threadGetOnLine = new Thread(new ThreadStart(SelectMemeber));
-                threadGetOnLine.Start();
+                Thread memberCacheThread = new Thread(new ThreadStart(SelectMemeber));
+                memberCacheThread.Start();
             }
 
             return View();

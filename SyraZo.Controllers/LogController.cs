@@ -23,7 +23,7 @@ namespace SyraZo.Controllers
 
         private IServices.ICommonService<AccountCenter> accountService = Global.GetInstance<IServices.ICommonService<AccountCenter>>();
 
-        private IServices.ICommonService<HandOver> overService = Global.GetInstance<IServices.ICommonService<HandOver>>();
+        private IServices.ICommonService<HandOver> handOverService = Global.GetInstance<IServices.ICommonService<HandOver>>();
 
         #region 计算机日志
 
@@ -76,9 +76,9 @@ namespace SyraZo.Controllers
                 var ids = listview.Where(p => p.sSerialID.EndsWith(sc.Card)).Select(o => o.iID.ToString()).ToList();
                 if (ids.Count() > 0)
                 {
-                    var obj = new List<object>();
-                    obj.AddRange(ids);
-                    ps.Add(new Parameter { Name = "ID", Operator = ConditionType.In, Values = obj });
+                    var values = new List<object>();
+                    values.AddRange(ids);
+                    ps.Add(new Parameter { Name = "ID", Operator = ConditionType.In, Values = values });
                 }                
                 else
                 {
@@ -123,17 +123,17 @@ namespace SyraZo.Controllers
                         }
                         else
                         {
-                            var obj = new List<object>();
-                            obj.AddRange(noGroupCode);
-                            ps.Add(new Parameter { Name = "BarCode", Operator = ConditionType.In, Values = obj });
+                            var values = new List<object>();
+                            values.AddRange(noGroupCode);
+                            ps.Add(new Parameter { Name = "BarCode", Operator = ConditionType.In, Values = values });
                         }
                     }
                     else
                     {
                         // Group membership comes from the venue list, so a group with no venues
                         // returns the same empty page.
-                        var initCodes = bars.Where(p => p.GroupCode == sc.Group).Select(s => s.Code).Distinct().ToList();
-                        if (initCodes == null || initCodes.Count == 0)
+                        var groupBarCodes = bars.Where(p => p.GroupCode == sc.Group).Select(s => s.Code).Distinct().ToList();
+                        if (groupBarCodes == null || groupBarCodes.Count == 0)
                         {
                             page = new Pagination<ComputerLog>();
                             page.RecordCount = 0;
@@ -142,9 +142,9 @@ namespace SyraZo.Controllers
                         }
                         else
                         {
-                            var obj = new List<object>();
-                            obj.AddRange(initCodes);
-                            ps.Add(new Parameter { Name = "BarCode", Operator = ConditionType.In, Values = obj });
+                            var values = new List<object>();
+                            values.AddRange(groupBarCodes);
+                            ps.Add(new Parameter { Name = "BarCode", Operator = ConditionType.In, Values = values });
                         }
                     }
 
@@ -154,20 +154,14 @@ namespace SyraZo.Controllers
             // and PageSize.
             page = computerService.FindPagination(sc.PageIndex, sc.PageSize, ps, new List<SortOrder> { new SortOrder { Name = "StartTime", Descending = true } });
             Pagination<ExComputerLog> exPage = new Pagination<ExComputerLog>();
-            Pagination<ExComputerLog> res = new Pagination<ExComputerLog>();
             exPage.PageIndex = page.PageIndex;
             exPage.PageSize = page.PageSize;
             exPage.RecordCount = page.RecordCount;
-            res = exPage;
             if (page.Data != null)
             {
                 // Each row costs one account lookup by serial ID, so a page of 20 rows makes 20
                 // extra queries; Bar stays null when the venue code is unknown.
                 exPage.Data = page.Data.Select(p => new ExComputerLog { Log = p, Bar = bars.Where(b => b.Code == p.BarCode).FirstOrDefault(), Account = accountService.FindOne(new List<Parameter>() { new Parameter { Name = "SerialID", Operator = ConditionType.Equals, Value = p.SerialID } }) }).ToList();
-                res.PageIndex = page.PageIndex;
-                res.PageSize = page.PageSize;
-                res.RecordCount = page.RecordCount;
-                res = exPage;
                 // The fields are filled on the ComputerLog objects that exPage.Data wraps in Log,
                 // so the decoded values still reach the JSON response.
                 foreach (var o in page.Data)
@@ -176,35 +170,35 @@ namespace SyraZo.Controllers
                     {
                         // NLog holds an encrypted binary struct; numeric fields are 4-byte arrays
                         // read as Int32 at offset 0.
-                        var struct0 = (TChainComputerLog)Aes.BytesToStruct(Aes.Decrypt(o.NLog, ""), typeof(TChainComputerLog));
-                        o.BarCode = struct0.sBarCode;
-                        o.ComName = struct0.sComName;
-                        o.ComIP = struct0.sComIP;
-                        o.UseTime = BitConverter.ToInt32(struct0.iUseTime, 0);
-                        o.ClientType = BitConverter.ToInt32(struct0.iClientType, 0);
-                        o.CountType = BitConverter.ToInt32(struct0.iCountType, 0);
-                        o.Fee = BitConverter.ToInt32(struct0.iFee, 0);
-                        o.DepositFee = BitConverter.ToInt32(struct0.iDepositFee, 0);
-                        o.PresentFee = BitConverter.ToInt32(struct0.iPresentFee, 0);
-                        o.Money = BitConverter.ToInt32(struct0.iMoney, 0);
-                        o.Deposit = BitConverter.ToInt32(struct0.iDeposit, 0);
-                        o.Present = BitConverter.ToInt32(struct0.iPresent, 0);
-                        o.Time = BitConverter.ToInt32(struct0.iTime, 0);
-                        o.Increase = BitConverter.ToInt32(struct0.iIncrease, 0);
-                        o.ExtraFee = BitConverter.ToInt32(struct0.iExtraFee, 0);
-                        o.VirtualFee = BitConverter.ToInt32(struct0.iVirtualFee, 0);
-                        o.Discount = BitConverter.ToInt32(struct0.iDiscount, 0);
-                        o.Score = BitConverter.ToInt32(struct0.iIncrease, 0);
-                        o.TrueName = StringData.StringSec(struct0.sTrueName, 0);
-                        o.IDType = struct0.sIDType;
-                        o.IDNumber = struct0.sIDNumber;
-                        o.SerialIDDes = StringData.StringSec(struct0.sSerialID, 1);
-                        o.Sex = struct0.sSex;
-                        o.Birthday = struct0.sBirthday;
-                        o.Nation = struct0.sNation;
-                        o.Country = struct0.sCountry;
-                        o.Address = struct0.sAddress;
-                        o.Department = struct0.sDepartment;
+                        var chainLog = (TChainComputerLog)Aes.BytesToStruct(Aes.Decrypt(o.NLog, ""), typeof(TChainComputerLog));
+                        o.BarCode = chainLog.sBarCode;
+                        o.ComName = chainLog.sComName;
+                        o.ComIP = chainLog.sComIP;
+                        o.UseTime = BitConverter.ToInt32(chainLog.iUseTime, 0);
+                        o.ClientType = BitConverter.ToInt32(chainLog.iClientType, 0);
+                        o.CountType = BitConverter.ToInt32(chainLog.iCountType, 0);
+                        o.Fee = BitConverter.ToInt32(chainLog.iFee, 0);
+                        o.DepositFee = BitConverter.ToInt32(chainLog.iDepositFee, 0);
+                        o.PresentFee = BitConverter.ToInt32(chainLog.iPresentFee, 0);
+                        o.Money = BitConverter.ToInt32(chainLog.iMoney, 0);
+                        o.Deposit = BitConverter.ToInt32(chainLog.iDeposit, 0);
+                        o.Present = BitConverter.ToInt32(chainLog.iPresent, 0);
+                        o.Time = BitConverter.ToInt32(chainLog.iTime, 0);
+                        o.Increase = BitConverter.ToInt32(chainLog.iIncrease, 0);
+                        o.ExtraFee = BitConverter.ToInt32(chainLog.iExtraFee, 0);
+                        o.VirtualFee = BitConverter.ToInt32(chainLog.iVirtualFee, 0);
+                        o.Discount = BitConverter.ToInt32(chainLog.iDiscount, 0);
+                        o.Score = BitConverter.ToInt32(chainLog.iIncrease, 0);
+                        o.TrueName = StringData.StringSec(chainLog.sTrueName, 0);
+                        o.IDType = chainLog.sIDType;
+                        o.IDNumber = chainLog.sIDNumber;
+                        o.SerialIDDes = StringData.StringSec(chainLog.sSerialID, 1);
+                        o.Sex = chainLog.sSex;
+                        o.Birthday = chainLog.sBirthday;
+                        o.Nation = chainLog.sNation;
+                        o.Country = chainLog.sCountry;
+                        o.Address = chainLog.sAddress;
+                        o.Department = chainLog.sDepartment;
 
                     }
                 }
@@ -238,7 +232,7 @@ namespace SyraZo.Controllers
             }
             // Sorting by BarCode first keeps one venue's records together before grouping on the
             // page.
-            Pagination<HandOver> page = overService.FindPagination(sc.PageIndex, sc.PageSize, ps, new List<SortOrder> { new SortOrder { Name = "BarCode" }, new SortOrder { Name = "StartTime", Descending = true } });
+            Pagination<HandOver> page = handOverService.FindPagination(sc.PageIndex, sc.PageSize, ps, new List<SortOrder> { new SortOrder { Name = "BarCode" }, new SortOrder { Name = "StartTime", Descending = true } });
             if (page.Data != null && page.Data.Count > 0)
             {
                 foreach(var info in page.Data)
@@ -269,7 +263,6 @@ namespace SyraZo.Controllers
             Pagination<ComputerLog> page = null;
             List<BarInfo> bars = barService.Find();
             Pagination<ExComputerLog> exPage = new Pagination<ExComputerLog>();
-            Pagination<ExComputerLog> res = new Pagination<ExComputerLog>();
             List<Parameter> ps = new List<Parameter>();
 
             if (!string.IsNullOrEmpty(sc.Card))
@@ -293,47 +286,42 @@ namespace SyraZo.Controllers
             exPage.PageIndex = page.PageIndex;
             exPage.PageSize = page.PageSize;
             exPage.RecordCount = page.RecordCount;
-            res = exPage;
             if (page.Data != null)
             {
                 exPage.Data = page.Data.Select(p => new ExComputerLog { Log = p, Bar = bars.Where(b => b.Code == p.BarCode).FirstOrDefault(), Account = accountService.FindOne(new List<Parameter>() { new Parameter { Name = "SerialID", Operator = ConditionType.Equals, Value = p.SerialID } }) }).ToList();
-                res.PageIndex = page.PageIndex;
-                res.PageSize = page.PageSize;
-                res.RecordCount = page.RecordCount;
-                res = exPage;
                 foreach (var o in page.Data)
                 {
                     if (o.NLog != null)
                     {
-                        var struct0 = (TChainComputerLog)Aes.BytesToStruct(Aes.Decrypt(o.NLog, ""), typeof(TChainComputerLog));
-                        o.BarCode = struct0.sBarCode;
-                        o.ComName = struct0.sComName;
-                        o.ComIP = struct0.sComIP;
-                        o.UseTime = BitConverter.ToInt32(struct0.iUseTime, 0);
-                        o.ClientType = BitConverter.ToInt32(struct0.iClientType, 0);
-                        o.CountType = BitConverter.ToInt32(struct0.iCountType, 0);
-                        o.Fee = BitConverter.ToInt32(struct0.iFee, 0);
-                        o.DepositFee = BitConverter.ToInt32(struct0.iDepositFee, 0);
-                        o.PresentFee = BitConverter.ToInt32(struct0.iPresentFee, 0);
-                        o.Money = BitConverter.ToInt32(struct0.iMoney, 0);
-                        o.Deposit = BitConverter.ToInt32(struct0.iDeposit, 0);
-                        o.Present = BitConverter.ToInt32(struct0.iPresent, 0);
-                        o.Time = BitConverter.ToInt32(struct0.iTime, 0);
-                        o.Increase = BitConverter.ToInt32(struct0.iIncrease, 0);
-                        o.ExtraFee = BitConverter.ToInt32(struct0.iExtraFee, 0);
-                        o.VirtualFee = BitConverter.ToInt32(struct0.iVirtualFee, 0);
-                        o.Discount = BitConverter.ToInt32(struct0.iDiscount, 0);
-                        o.Score = BitConverter.ToInt32(struct0.iIncrease, 0);
-                        o.TrueName = StringData.StringSec(struct0.sTrueName, 0);
-                        o.IDType = struct0.sIDType;
-                        o.IDNumber = struct0.sIDNumber;
-                        o.SerialIDDes = StringData.StringSec(struct0.sSerialID, 1);
-                        o.Sex = struct0.sSex;
-                        o.Birthday = struct0.sBirthday;
-                        o.Nation = struct0.sNation;
-                        o.Country = struct0.sCountry;
-                        o.Address = struct0.sAddress;
-                        o.Department = struct0.sDepartment;
+                        var chainLog = (TChainComputerLog)Aes.BytesToStruct(Aes.Decrypt(o.NLog, ""), typeof(TChainComputerLog));
+                        o.BarCode = chainLog.sBarCode;
+                        o.ComName = chainLog.sComName;
+                        o.ComIP = chainLog.sComIP;
+                        o.UseTime = BitConverter.ToInt32(chainLog.iUseTime, 0);
+                        o.ClientType = BitConverter.ToInt32(chainLog.iClientType, 0);
+                        o.CountType = BitConverter.ToInt32(chainLog.iCountType, 0);
+                        o.Fee = BitConverter.ToInt32(chainLog.iFee, 0);
+                        o.DepositFee = BitConverter.ToInt32(chainLog.iDepositFee, 0);
+                        o.PresentFee = BitConverter.ToInt32(chainLog.iPresentFee, 0);
+                        o.Money = BitConverter.ToInt32(chainLog.iMoney, 0);
+                        o.Deposit = BitConverter.ToInt32(chainLog.iDeposit, 0);
+                        o.Present = BitConverter.ToInt32(chainLog.iPresent, 0);
+                        o.Time = BitConverter.ToInt32(chainLog.iTime, 0);
+                        o.Increase = BitConverter.ToInt32(chainLog.iIncrease, 0);
+                        o.ExtraFee = BitConverter.ToInt32(chainLog.iExtraFee, 0);
+                        o.VirtualFee = BitConverter.ToInt32(chainLog.iVirtualFee, 0);
+                        o.Discount = BitConverter.ToInt32(chainLog.iDiscount, 0);
+                        o.Score = BitConverter.ToInt32(chainLog.iIncrease, 0);
+                        o.TrueName = StringData.StringSec(chainLog.sTrueName, 0);
+                        o.IDType = chainLog.sIDType;
+                        o.IDNumber = chainLog.sIDNumber;
+                        o.SerialIDDes = StringData.StringSec(chainLog.sSerialID, 1);
+                        o.Sex = chainLog.sSex;
+                        o.Birthday = chainLog.sBirthday;
+                        o.Nation = chainLog.sNation;
+                        o.Country = chainLog.sCountry;
+                        o.Address = chainLog.sAddress;
+                        o.Department = chainLog.sDepartment;
 
                     }
                 }

@@ -93,7 +93,6 @@ namespace SyraZo.Controllers
             Pagination<AccountCenter> pg = null;
             List<Parameter> lstPara = new List<Parameter>();
 
-            List<AccountCenter> listcenter = new List<AccountCenter>();
             List<ViewAccount> listview = new List<ViewAccount>();
             if (sc.StartTime != DateTime.MinValue)
             {
@@ -112,12 +111,12 @@ namespace SyraZo.Controllers
                 });
                 if (!String.IsNullOrEmpty(sc.Card))
                 {
-                    var account = listview.Where(p => p.sSerialID.EndsWith(sc.Card)).Select(o => o.iAccountID.ToString()).ToList();
-                    if (account.Count() > 0)
+                    var accountIds = listview.Where(p => p.sSerialID.EndsWith(sc.Card)).Select(o => o.iAccountID.ToString()).ToList();
+                    if (accountIds.Count() > 0)
                     {
-                        List<object> obj = new List<object>();
-                        obj.AddRange(account);
-                        lstPara.Add(new Parameter() { Name = "ID", Operator = Common.ConditionType.InList, Values = obj });
+                        List<object> values = new List<object>();
+                        values.AddRange(accountIds);
+                        lstPara.Add(new Parameter() { Name = "ID", Operator = Common.ConditionType.InList, Values = values });
                     }
                     else
                     {
@@ -130,9 +129,9 @@ namespace SyraZo.Controllers
                         && ((TAccount)Aes.BytesToStruct(Aes.Decrypt(p.Account, ""), typeof(TAccount))).nIdentityInfo.sTrueName.Contains(sc.Name)).Select(o => o.ID.ToString()).ToList();
                     if (named.Count() > 0)
                     {
-                        List<object> obj = new List<object>();
-                        obj.AddRange(named);
-                        lstPara.Add(new Parameter() { Name = "ID", Operator = Common.ConditionType.InList, Values = obj });
+                        List<object> values = new List<object>();
+                        values.AddRange(named);
+                        lstPara.Add(new Parameter() { Name = "ID", Operator = Common.ConditionType.InList, Values = values });
                     }
                     else
                     {
@@ -166,10 +165,10 @@ namespace SyraZo.Controllers
             foreach (var item in pg.Data)
             {
                 int sumPresent = 0;
-                var prents = computerService.GetPrents(item.SerialID);
-                if (prents != null && prents.Count > 0)
+                var presents = computerService.GetPrents(item.SerialID);
+                if (presents != null && presents.Count > 0)
                 {
-                    sumPresent = prents.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SPresent).Replace("\0", "")));
+                    sumPresent = presents.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SPresent).Replace("\0", "")));
                 }
                 int sumMoney = 0;
                 var moneys = computerService.GetMoney(item.SerialID);
@@ -177,30 +176,29 @@ namespace SyraZo.Controllers
                 {
                     sumMoney = moneys.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SMoney).Replace("\0", "")));
                 }
-                int sumDesipit = 0;
+                int sumDeposit = 0;
                 var Deposits = computerService.GetDeposit(item.SerialID);
                 if (Deposits != null && Deposits.Count > 0)
                 {
-                    sumDesipit = Deposits.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SDeposit).Replace("\0", "")));
+                    sumDeposit = Deposits.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SDeposit).Replace("\0", "")));
                 }
-                item.SumDeposit = sumDesipit;
+                item.SumDeposit = sumDeposit;
                 item.SumMoney = sumMoney;
                 item.SumPresent = sumPresent;
                 if (item.Account != null)
                 {
                     var bytes = Aes.Decrypt(item.Account, "");
-                    string _id = item._SerialID;
                     var acc = (TAccount)Aes.BytesToStruct(bytes, typeof(TAccount));
 
                     item.TrueName = StringData.StringSec(acc.nIdentityInfo.sTrueName, 0);
                     item.Cost = acc.iCost;
                     item.SerialID = StringData.StringSec(acc.sSerialID, 1);
                     item.Increase = acc.iIncrease;
-                    item.TrueSerialID = _id;
+                    item.TrueSerialID = item._SerialID;
                     item.ExtraFee = acc.iExtraFee;
                     item.Discount = acc.iDiscount;
                     item.Score = acc.iScore;
-;                }
+                }
                
                 data.Data.Add(item);
             }
@@ -219,17 +217,15 @@ namespace SyraZo.Controllers
             Pagination<AccountCenter> pg = null;
             List<Parameter> lstPara = new List<Parameter>();
 
-            List<AccountCenter> listcenter = new List<AccountCenter>();
-            List<ViewAccount> listview = new List<ViewAccount>();
 
             var clist = cashbook.UnusualMember(sc.StartTime, sc.EndTime);
 
 
             if(clist != null && clist.Count()>0)
             {
-                List<object> obj = new List<object>();
-                obj.AddRange(clist);
-                lstPara.Add(new Parameter() { Name = "SerialID", Operator = Common.ConditionType.InList, Values = obj });
+                List<object> values = new List<object>();
+                values.AddRange(clist);
+                lstPara.Add(new Parameter() { Name = "SerialID", Operator = Common.ConditionType.InList, Values = values });
             }
             else 
             {
@@ -262,10 +258,10 @@ namespace SyraZo.Controllers
             foreach (var item in pg.Data)
             {
                 int sumPresent = 0;
-                var prents = computerService.GetPrents(item.SerialID);
-                if (prents != null && prents.Count > 0)
+                var presents = computerService.GetPrents(item.SerialID);
+                if (presents != null && presents.Count > 0)
                 {
-                    sumPresent = prents.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SPresent).Replace("\0", "")));
+                    sumPresent = presents.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SPresent).Replace("\0", "")));
                 }
                 int sumMoney = 0;
                 var moneys = computerService.GetMoney(item.SerialID);
@@ -273,26 +269,25 @@ namespace SyraZo.Controllers
                 {
                     sumMoney = moneys.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SMoney).Replace("\0", "")));
                 }
-                int sumDesipit = 0;
+                int sumDeposit = 0;
                 var Deposits = computerService.GetDeposit(item.SerialID);
                 if (Deposits != null && Deposits.Count > 0)
                 {
-                    sumDesipit = Deposits.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SDeposit).Replace("\0", "")));
+                    sumDeposit = Deposits.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SDeposit).Replace("\0", "")));
                 }
-                item.SumDeposit = sumDesipit;
+                item.SumDeposit = sumDeposit;
                 item.SumMoney = sumMoney;
                 item.SumPresent = sumPresent;
                 if (item.Account != null)
                 {
                     var bytes = Aes.Decrypt(item.Account, "");
-                    string _id = item._SerialID;
                     var acc = (TAccount)Aes.BytesToStruct(bytes, typeof(TAccount));
 
                     item.TrueName = StringData.StringSec(acc.nIdentityInfo.sTrueName, 0);
                     item.Cost = acc.iCost;
                     item.SerialID = StringData.StringSec(acc.sSerialID, 1);
                     item.Increase = acc.iIncrease;
-                    item.TrueSerialID = _id;
+                    item.TrueSerialID = item._SerialID;
                     item.ExtraFee = acc.iExtraFee;
                     item.Discount = acc.iDiscount;
                     item.Score = acc.iScore;
@@ -337,55 +332,54 @@ namespace SyraZo.Controllers
                 userInfo.Address = acc.nIdentityInfo.sAddress;
                 userInfo.Department = acc.nIdentityInfo.sDepartment;
             }
-            var s =computerService.GetPrents(serialID).ToList();
-            var presents = new List<AccountPresentView>();
-            foreach (var item in s)
+            var presents =computerService.GetPrents(serialID).ToList();
+            var presentViews = new List<AccountPresentView>();
+            foreach (var item in presents)
             {
-                int _p = int.Parse(DesHelper.DesDecrypt(item.SPresent).Replace("\0", ""));
+                int amount = int.Parse(DesHelper.DesDecrypt(item.SPresent).Replace("\0", ""));
                 AccountPresentView ap = new AccountPresentView();
-                ap.Present = _p;
+                ap.Present = amount;
                 ap.BarCode = item.BarCode;
                 ap.SerialID = item.SerialID;
-                presents.Add(ap);
-                userInfo.SumPresent += _p;
+                presentViews.Add(ap);
+                userInfo.SumPresent += amount;
             }
             var deposits = computerService.GetDeposit(serialID).ToList();
             var depositViews = new List<AccountDepositView>();
             foreach (var item in deposits)
             {
-                int _p = int.Parse(DesHelper.DesDecrypt(item.SDeposit).Replace("\0", ""));
+                int amount = int.Parse(DesHelper.DesDecrypt(item.SDeposit).Replace("\0", ""));
                 AccountDepositView ap = new AccountDepositView();
-                ap.Deposit = _p;
+                ap.Deposit = amount;
                 ap.BarCode = item.BarCode;
                 ap.SerialID = item.SerialID;
                 depositViews.Add(ap);
-                userInfo.SumDeposit += _p;
+                userInfo.SumDeposit += amount;
             }
             var monies = computerService.GetMoney(serialID).ToList();
             var moneyViews = new List<AccountMoneyView>();
             foreach (var item in monies)
             {
-                int _p = int.Parse(DesHelper.DesDecrypt(item.SMoney).Replace("\0", ""));
+                int amount = int.Parse(DesHelper.DesDecrypt(item.SMoney).Replace("\0", ""));
                 AccountMoneyView ap = new AccountMoneyView();
-                ap.Money = _p;
+                ap.Money = amount;
                 ap.BarCode = item.BarCode;
                 ap.SerialID = item.SerialID;
                 moneyViews.Add(ap);
-                userInfo.SumMoney += _p;
+                userInfo.SumMoney += amount;
             }
             List<AccountDetail> details = new List<AccountDetail>();
-            foreach (AccountDepositView _Desp in depositViews)
+            foreach (AccountDepositView depositView in depositViews)
             {
                 AccountDetail detail = new AccountDetail();
-                detail.BarCode = _Desp.BarCode;
-                detail.Deposit = _Desp.Deposit;
-                var money = moneyViews.Where(o => o.BarCode == _Desp.BarCode).FirstOrDefault();
-                var found = moneyViews.Where(o => o.BarCode == _Desp.BarCode).FirstOrDefault();
+                detail.BarCode = depositView.BarCode;
+                detail.Deposit = depositView.Deposit;
+                var found = moneyViews.Where(o => o.BarCode == depositView.BarCode).FirstOrDefault();
                 if(found != null)
                 {
                     detail.Money = found.Money;
                 }
-                var present = presents.Where(o => o.BarCode == _Desp.BarCode).FirstOrDefault();
+                var present = presentViews.Where(o => o.BarCode == depositView.BarCode).FirstOrDefault();
                 if (present != null)
                 {
                     detail.Present = present.Present;
@@ -403,10 +397,10 @@ namespace SyraZo.Controllers
         {
             var userInfo = centerService.FindOne(new List<Common.Parameter>() { new Common.Parameter() { Name = "SerialID", Operator = Common.ConditionType.Equal, Value = serialID } }, null);
             int sumPresent = 0;
-            var prents = computerService.GetPrents(userInfo.SerialID);
-            if (prents != null && prents.Count > 0)
+            var presents = computerService.GetPrents(userInfo.SerialID);
+            if (presents != null && presents.Count > 0)
             {
-                sumPresent = prents.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SPresent).Replace("\0", "")));
+                sumPresent = presents.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SPresent).Replace("\0", "")));
             }
             int sumMoney = 0;
             var moneys = computerService.GetMoney(userInfo.SerialID);
@@ -414,11 +408,11 @@ namespace SyraZo.Controllers
             {
                 sumMoney = moneys.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SMoney).Replace("\0", "")));
             }
-            int sumDesipit = 0;
+            int sumDeposit = 0;
             var Deposits = computerService.GetDeposit(userInfo.SerialID);
             if (Deposits != null && Deposits.Count > 0)
             {
-                sumDesipit = Deposits.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SDeposit).Replace("\0", "")));
+                sumDeposit = Deposits.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SDeposit).Replace("\0", "")));
             }
  
             if (userInfo.Account != null)
@@ -442,7 +436,7 @@ namespace SyraZo.Controllers
                 userInfo.Department = acc.nIdentityInfo.sDepartment;
             }
 
-            userInfo.SumDeposit = sumDesipit;
+            userInfo.SumDeposit = sumDeposit;
             userInfo.SumMoney = sumMoney;
             userInfo.SumPresent = sumPresent;
 
@@ -494,12 +488,12 @@ namespace SyraZo.Controllers
             });
             if (!String.IsNullOrEmpty(card))
             {
-                var account = listview.Where(p => p.SerialID.EndsWith(card)).Select(o => o.ID.ToString()).ToList();
-                if (account.Count() > 0)
+                var onlineIds = listview.Where(p => p.SerialID.EndsWith(card)).Select(o => o.ID.ToString()).ToList();
+                if (onlineIds.Count() > 0)
                 {
-                    List<object> obj = new List<object>();
-                    obj.AddRange(account);
-                    lstPara.Add(new Parameter() { Name = "ID", Operator = Common.ConditionType.InList, Values = obj });
+                    List<object> values = new List<object>();
+                    values.AddRange(onlineIds);
+                    lstPara.Add(new Parameter() { Name = "ID", Operator = Common.ConditionType.InList, Values = values });
                 }
                 else
                 {
@@ -536,14 +530,14 @@ namespace SyraZo.Controllers
 
                 int sumPresent = 0;
                 int sumMoney = 0;
-                int sumDesipit = 0;
+                int sumDeposit = 0;
 
-                var prents = computerService.GetPrents(_serialId);
+                var presents = computerService.GetPrents(_serialId);
                 var moneys = computerService.GetMoney(_serialId);
                 var Deposits = computerService.GetDeposit(_serialId);
-                if (prents != null && prents.Count > 0)
+                if (presents != null && presents.Count > 0)
                 {
-                    sumPresent = prents.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SPresent).Replace("\0", "")));
+                    sumPresent = presents.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SPresent).Replace("\0", "")));
                 }
 
                 if (moneys != null && moneys.Count > 0)
@@ -553,9 +547,9 @@ namespace SyraZo.Controllers
 
                 if (Deposits != null && Deposits.Count > 0)
                 {
-                    sumDesipit = Deposits.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SDeposit).Replace("\0", "")));
+                    sumDeposit = Deposits.Sum(s => int.Parse(DesHelper.DesDecrypt(s.SDeposit).Replace("\0", "")));
                 }
-                item.SumDeposit = sumDesipit;
+                item.SumDeposit = sumDeposit;
                 item.SumMoney = sumMoney;
                 item.SumPresent = sumPresent;
                 data.Data.Add(item);
@@ -601,55 +595,54 @@ namespace SyraZo.Controllers
                 userInfo.Department = acc.nIdentityInfo.sDepartment;
             }
 
-            var s = computerService.GetPrents(serialID).ToList();
-            var presents = new List<AccountPresentView>();
-            foreach (var item in s)
+            var presents = computerService.GetPrents(serialID).ToList();
+            var presentViews = new List<AccountPresentView>();
+            foreach (var item in presents)
             {
-                int _p = int.Parse(DesHelper.DesDecrypt(item.SPresent).Replace("\0", ""));
+                int amount = int.Parse(DesHelper.DesDecrypt(item.SPresent).Replace("\0", ""));
                 AccountPresentView ap = new AccountPresentView();
-                ap.Present = _p;
+                ap.Present = amount;
                 ap.BarCode = item.BarCode;
                 ap.SerialID = item.SerialID;
-                presents.Add(ap);
-                userInfo.SumPresent += _p;
+                presentViews.Add(ap);
+                userInfo.SumPresent += amount;
             }
             var deposits = computerService.GetDeposit(serialID).ToList();
             var depositViews = new List<AccountDepositView>();
             foreach (var item in deposits)
             {
-                int _p = int.Parse(DesHelper.DesDecrypt(item.SDeposit).Replace("\0", ""));
+                int amount = int.Parse(DesHelper.DesDecrypt(item.SDeposit).Replace("\0", ""));
                 AccountDepositView ap = new AccountDepositView();
-                ap.Deposit = _p;
+                ap.Deposit = amount;
                 ap.BarCode = item.BarCode;
                 ap.SerialID = item.SerialID;
                 depositViews.Add(ap);
-                userInfo.SumDeposit += _p;
+                userInfo.SumDeposit += amount;
             }
             var monies = computerService.GetMoney(serialID).ToList();
             var moneyViews = new List<AccountMoneyView>();
             foreach (var item in monies)
             {
-                int _p = int.Parse(DesHelper.DesDecrypt(item.SMoney).Replace("\0", ""));
+                int amount = int.Parse(DesHelper.DesDecrypt(item.SMoney).Replace("\0", ""));
                 AccountMoneyView ap = new AccountMoneyView();
-                ap.Money = _p;
+                ap.Money = amount;
                 ap.BarCode = item.BarCode;
                 ap.SerialID = item.SerialID;
                 moneyViews.Add(ap);
-                userInfo.SumMoney += _p;
+                userInfo.SumMoney += amount;
             }
             List<AccountDetail> details = new List<AccountDetail>();
-            foreach (AccountDepositView _Desp in depositViews)
+            foreach (AccountDepositView depositView in depositViews)
             {
                 AccountDetail detail = new AccountDetail();
-                detail.BarCode = _Desp.BarCode;
-                detail.Deposit = _Desp.Deposit;
-                var money = moneyViews.Where(o => o.BarCode == _Desp.BarCode).FirstOrDefault();
-                var found = moneyViews.Where(o => o.BarCode == _Desp.BarCode).FirstOrDefault();
+                detail.BarCode = depositView.BarCode;
+                detail.Deposit = depositView.Deposit;
+                var found = moneyViews.Where(o => o.BarCode == depositView.BarCode).FirstOrDefault();
                 if (found != null)
                 {
                     detail.Money = found.Money;
                 }
-                var present = presents.Where(o => o.BarCode == _Desp.BarCode).FirstOrDefault();
+                var present = presentViews.Where(o => o.BarCode == depositView.BarCode).FirstOrDefault();
                 if (present != null)
                 {
                     detail.Present = present.Present;
@@ -776,7 +769,7 @@ namespace SyraZo.Controllers
             {
                 o.BarCode = bars.Where(k => k.Code == o.BarCode).FirstOrDefault()?.Name ?? o.BarCode;
             });
-            return Json(pg, JsonRequestBehavior.AllowGet); ;
+            return Json(pg, JsonRequestBehavior.AllowGet);
             
         }
 
@@ -836,7 +829,6 @@ namespace SyraZo.Controllers
             if (model != null && model.Account != null)
             {
                 var bytes = Aes.Decrypt(model.Account, "");
-                string _serialId = model._SerialID;
                 var acc = (TAccount)Aes.BytesToStruct(bytes, typeof(TAccount));
                 userModel.barCode = model.BarCode;
                 userModel.trueName = acc.nIdentityInfo.sTrueName;

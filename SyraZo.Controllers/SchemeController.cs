@@ -242,8 +242,8 @@ namespace SyraZo.Controllers
             JavaScriptSerializer js = new JavaScriptSerializer();
             foreach (var item in ruleSchemes.Data)
             {
-               var tempOpt= js.Deserialize<ChainOption>(System.Text.Encoding.Default.GetString(item.Option));
-               List<OptionParameter> optParas = tempOpt.ChainOpt;
+               var option= js.Deserialize<ChainOption>(System.Text.Encoding.Default.GetString(item.Option));
+               List<OptionParameter> optParas = option.ChainOpt;
                item.Data = new OptionData();
                item.Data.iCarry = (int)optParas.FirstOrDefault(o => o.Name == "iCarry").Value;
                item.Data.iFirstType = (int)optParas.FirstOrDefault(o => o.Name == "iFirstType").Value;

@@ -119,18 +119,18 @@ namespace SyraZo.Controllers
         #region 用户信息
         public JsonResult FindPaginationForUser(int pageIndex, int pageSize)
         {
-            Pagination<User> pagiUer = userService.FindPagination(pageIndex, pageSize, null,
+            Pagination<User> page = userService.FindPagination(pageIndex, pageSize, null,
                 new List<SortOrder> { new SortOrder { Name = "ID", Descending = true } });
             var menus = menuService.Find(null, null);
 
-            if (pagiUer.Data != null && pagiUer.Data.Count > 0)
+            if (page.Data != null && page.Data.Count > 0)
             {
-                foreach (User item in pagiUer.Data)
+                foreach (User item in page.Data)
                 {
                     item.Entities=userService.GetMenus(item.ID);
                 }
             }
-            return Json(pagiUer, JsonRequestBehavior.AllowGet);
+            return Json(page, JsonRequestBehavior.AllowGet);
         }
         #endregion
 
@@ -140,11 +140,11 @@ namespace SyraZo.Controllers
         /// </summary>
         public JsonResult FindPaginationForClearLog(int pageIndex, int pageSize)
         {
-            Pagination<TClearData_LOG> pagiUer = clearService.FindPagination(pageIndex, pageSize, null,
+            Pagination<TClearData_LOG> page = clearService.FindPagination(pageIndex, pageSize, null,
                 new List<SortOrder> { new SortOrder { Name = "ID", Descending = true } });
             var menus = menuService.Find(null, null);
            
-            return Json(pagiUer, JsonRequestBehavior.AllowGet);
+            return Json(page, JsonRequestBehavior.AllowGet);
         }
         #endregion
 
@@ -217,19 +217,19 @@ namespace SyraZo.Controllers
 
         public JsonResult FindPaginationForRole(int pageIndex, int pageSize)
         {
-            Pagination<Role> pagiUer = roleService.FindPagination(pageIndex, pageSize, null,
+            Pagination<Role> page = roleService.FindPagination(pageIndex, pageSize, null,
                 new List<SortOrder> { new SortOrder { Name = "ID", Descending = true } });
             var menus = menuService.Find(null, null);
           
-            if (pagiUer.Data != null && pagiUer.Data.Count > 0)
+            if (page.Data != null && page.Data.Count > 0)
             {
-                foreach (Role item in pagiUer.Data)
+                foreach (Role item in page.Data)
                 {
                     item.Entities = roleService.GetMenus(item.ID);
                 }
             }
 
-            return Json(pagiUer, JsonRequestBehavior.AllowGet);
+            return Json(page, JsonRequestBehavior.AllowGet);
         }
 
         /// <summary>

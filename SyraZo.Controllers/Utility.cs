@@ -47,10 +47,10 @@ namespace SyraZo.Controllers
                     Utility.LogOut();
                     HttpContext.Current.Response.Redirect(url);
                 }
-                var strUid = HttpContext.Current.Request.Cookies[FormsAuthentication.FormsCookieName];
-                if (!string.IsNullOrEmpty(strUid.Value))
+                var authCookie = HttpContext.Current.Request.Cookies[FormsAuthentication.FormsCookieName];
+                if (!string.IsNullOrEmpty(authCookie.Value))
                 {
-                    FormsAuthentication.Decrypt(strUid.Value);
+                    FormsAuthentication.Decrypt(authCookie.Value);
                 }
                 return user;
             }
@@ -108,11 +108,11 @@ namespace SyraZo.Controllers
                 if (!string.IsNullOrEmpty(zoneCode))
                 {
                     var pid = zoneCode[0].ToString() + zoneCode[1] + "0000";
-                    var proviceArea = Areas.Where(p => p.ID == pid).FirstOrDefault();
+                    var provinceArea = Areas.Where(p => p.ID == pid).FirstOrDefault();
                     if (zoneCode.Substring(2) == "0000")
                     {
-                        if (proviceArea != null)
-                            return proviceArea.Name;
+                        if (provinceArea != null)
+                            return provinceArea.Name;
                         else
                             return zoneCode;
                     }
@@ -122,12 +122,12 @@ namespace SyraZo.Controllers
                         var cityArea = Areas.Where(p => p.ID == cid).FirstOrDefault();
                         if (zoneCode.Substring(4) == "00")
                         {
-                            if (proviceArea != null && cityArea != null)
+                            if (provinceArea != null && cityArea != null)
                             {
-                                if (proviceArea.Name == cityArea.Name)
+                                if (provinceArea.Name == cityArea.Name)
                                     return cityArea.Name;
                                 else
-                                    return string.Format("{0}-{1}", proviceArea.Name, cityArea.Name);
+                                    return string.Format("{0}-{1}", provinceArea.Name, cityArea.Name);
                             }
                             else
                             {
@@ -137,12 +137,12 @@ namespace SyraZo.Controllers
                         else
                         {
                             var zoneArea = Areas.Where(p => p.ID == zoneCode).FirstOrDefault();
-                            if (proviceArea != null && cityArea != null && zoneArea != null)
+                            if (provinceArea != null && cityArea != null && zoneArea != null)
                             {
-                                if (proviceArea.Name == cityArea.Name)
+                                if (provinceArea.Name == cityArea.Name)
                                     return string.Format("{0}-{1}", cityArea.Name, zoneArea.Name);
                                 else
-                                    return string.Format("{0}-{1}-{2}", proviceArea.Name, cityArea.Name, zoneArea.Name);
+                                    return string.Format("{0}-{1}-{2}", provinceArea.Name, cityArea.Name, zoneArea.Name);
                             }
                             else
                             {
